@@ -1,0 +1,11 @@
+namespace Peldadex.ClinicalStudy.Base.Modules.Common.Enumeration
+{
+    public enum StudyFormType : int
+    {
+        /// <summary>
+        /// Zero is the default, so an unset form type reads as DynamicForm.
+        /// </summary>
+        DynamicForm = 0,
+        DynamicLab = 1
+    }
+}

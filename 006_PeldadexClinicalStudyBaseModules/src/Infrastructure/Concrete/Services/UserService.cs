@@ -1,0 +1,235 @@
+using System;
+using System.Collections.Generic;
+using System.Data.Entity;
+using System.Data.Objects;
+using System.Linq;
+using System.Web.Security;
+using Peldadex.ClinicalStudy.Base.Data.DBModel;
+using Peldadex.ClinicalStudy.Base.Data.EF;
+using Peldadex.ClinicalStudy.Base.Modules.Common;
+using Peldadex.ClinicalStudy.Base.Modules.Common.Extenstions;
+using Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Security;
+using Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Interfaces.Security;
+using Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Interfaces.Services;
+using Peldadex.ClinicalStudy.Base.Modules.Models.User;
+
+namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
+{
+  /// <summary>
+  /// Keeps staff AppUser records in step with their site and their ASP.NET Membership login; the
+  /// AppUser and login are joined through UserId.
+  /// </summary>
+  public class UserService
+    : IUserService
+  {
+    private readonly SqlUnitOfWork _unitOfWork;
+
+    public UserService()
+    {
+      _unitOfWork = new SqlUnitOfWork();
+
+      MembershipService = new AccountMembershipService();
+    }
+
+    private IMembershipService MembershipService { get; set; }
+
+    /// <summary>
+    /// Static, so the cache is shared across every UserService instance and request; all access
+    /// goes through a lock on this dictionary.
+    /// </summary>
+    static readonly Dictionary<int, TimeZoneInfo> UserTimezones = new Dictionary
+      <int, TimeZoneInfo>(); 
+
+    private static AppUserModel ToModel(AppUser user)
+    {
+      return user.ToAppUserModel();
+    }
+
+    #region IUserService Members
+
+    public virtual IUnitOfWork UnitOfWork
+    {
+      get { return _unitOfWork; }
+    }
+
+    public virtual AppUserModel CreateAppUser(
+      AppUserModel appUserModel)
+    {         
+      var appUser = appUserModel.ToAppUser();
+      // An unmatched SiteId leaves Site null instead of failing here.
+      appUser.Site = UnitOfWork.Sites.Where(
+        s => s.SiteId == appUserModel.SiteId).FirstOrDefault(); 
+
+      UnitOfWork.AppUsers.AddObject(appUser);
+      UnitOfWork.Commit();
+      return appUser.ToAppUserModel();
+    }
+
+    public virtual void DeleteAppUser(int appUserId)
+    {
+      var user = UnitOfWork.AppUsers.Where(u => u.AppUserId == appUserId).FirstOrDefault();
+
+      if (user != null)
+      {
+        // Role link, membership row and users row are removed before the AppUser so the login
+        // leaves no orphaned rows; all of it is saved by the single Commit below.
+        var appUsersInRole = UnitOfWork.AspNetUsersInRoles.Where(uir => uir.UserId == user.UserId).FirstOrDefault();
+        if (appUsersInRole != null) UnitOfWork.AspNetUsersInRoles.DeleteObject(appUsersInRole);
+
+        var appMembership = UnitOfWork.AspNetMembership.Where(mem => mem.UserId == user.UserId).FirstOrDefault();
+        if (appMembership != null) UnitOfWork.AspNetMembership.DeleteObject(appMembership);
+
+        var aspNetUsers = UnitOfWork.AspNetUsers.Where(nu => nu.UserId == user.UserId).FirstOrDefault();
+        if (aspNetUsers != null) UnitOfWork.AspNetUsers.DeleteObject(aspNetUsers);
+      }
+
+      UnitOfWork.AppUsers.DeleteObject(user);
+      UnitOfWork.Commit();
+    }
+
+    public virtual AppUserModel FindUserByName(string userName)
+    {
+      var appUserModel = UnitOfWork.AppUsers.Where(au => au.aspnet_Membership.aspnet_Users.UserName == userName).FirstOrDefault();
+      return appUserModel.ToAppUserModel();
+    }
+
+    public virtual ICollection<AppUserModel> GetAllUsers()
+    {
+      var userModel = UnitOfWork.AppUsers.Include("Site").Include("aspnet_Membership").
+        OrderBy(au => au.SortOrder).
+         ToList();
+
+      // The query is materialized before mapping, so ToAppUserModel runs in memory rather than
+      // being translated to SQL.
+      return userModel.Select(user => user.ToAppUserModel()).ToList();
+    } 
+
+    public virtual ICollection<AppUserModel> GetSiteUsers(int siteId)
+    {
+      var users = UnitOfWork.AppUsers.Where(u => u.SiteId == siteId).ToList();
+      return users.Select(user => user.ToAppUserModel()).ToList();
+    } 
+
+    public virtual AppUserModel GetUser(int appUserId)
+    {
+      var model = UnitOfWork.AppUsers.Where(au => au.AppUserId == appUserId).FirstOrDefault().ToAppUserModel();
+      
+      // UserName, Email and Password live in the membership tables, not on AppUser, so they are
+      // filled in from there when those rows exist.
+      var appMembershipModel = UnitOfWork.AspNetMembership.Where(mem => mem.UserId == model.UserId).FirstOrDefault();
+      var appUser = UnitOfWork.AspNetUsers.Where(u => u.UserId == model.UserId).FirstOrDefault();  
+
+      if(appUser != null)
+      { 
+        model.UserName = appUser.UserName;
+      }
+
+      if (appMembershipModel != null)
+      {
+        model.Email = appMembershipModel.Email;
+        model.Password = appMembershipModel.Password;
+      }
+
+      return model;
+    }
+
+    public virtual AppUserModel GetUser(Guid appUserGuid)
+    {
+      var model = UnitOfWork.AppUsers.Where(au => au.UserId == appUserGuid).FirstOrDefault().ToAppUserModel();
+
+      var appMembershipModel = UnitOfWork.AspNetMembership.Where(mem => mem.UserId == model.UserId).FirstOrDefault();
+      var appUser = UnitOfWork.AspNetUsers.Where(u => u.UserId == model.UserId).FirstOrDefault();
+
+      if (appUser != null)
+      {
+        model.UserName = appUser.UserName;
+      }
+
+      if (appMembershipModel != null)
+      {
+        model.Email = appMembershipModel.Email;
+        model.Password = appMembershipModel.Password;
+      }
+
+      return model;
+    }
+
+    public virtual void UpdateAppUser(AppUserModel appUserModel)
+    {
+      var membership = UnitOfWork.AspNetMembership.Where(mem => mem.UserId == appUserModel.UserId).FirstOrDefault();
+
+      // With no membership row a login is created first; a blank password is replaced by a
+      // generated one at least MinRequiredPasswordLength long, for example max(7, 1) = 7
+      // characters.
+      if (membership == null)
+      {
+        membership = new aspnetMembership();
+
+        var password = string.IsNullOrEmpty(appUserModel.Password)
+                         ? Membership.GeneratePassword(
+                             Math.Max(Membership.MinRequiredPasswordLength, Membership.MinRequiredNonAlphanumericCharacters),
+                             Membership.MinRequiredNonAlphanumericCharacters)
+                         : appUserModel.Password;
+
+        MembershipService.CreateUser(appUserModel.UserName, password, appUserModel.Email);
+
+        var membershipUser = Membership.GetUser(appUserModel.UserName);
+        // The provider key of the new login becomes the UserId that links the AppUser to it.
+        if (membershipUser != null) if (membershipUser.ProviderUserKey != null) membership.UserId = new Guid(membershipUser.ProviderUserKey.ToString());
+      }
+      else
+      {
+        membership.Email = appUserModel.Email;
+      }
+ 
+      var appUser = UnitOfWork.AppUsers.Where(au => au.AppUserId == appUserModel.AppUserId).FirstOrDefault();
+      // Only simple values are copied onto the stored record; Site and UserId are set explicitly
+      // afterwards because the copy does not carry them.
+      Util.CopyFromModel(appUserModel, ref appUser);
+      appUser.Site = UnitOfWork.Sites.Where(s => s.SiteId == appUserModel.SiteId).FirstOrDefault();
+      appUser.UserId = membership.UserId;
+       
+      UnitOfWork.Commit();
+    }
+    #endregion
+
+    /// <summary>
+    /// A user's time zone is resolved from their site once and then served from the static cache;
+    /// null means the user or site was not found and nothing is cached.
+    /// </summary>
+    public TimeZoneInfo GetUserTimeZoneInfo(int appUserId)
+    {
+      TimeZoneInfo ti;
+      var siteService = new SiteService();
+
+      lock (UserTimezones)
+      {
+        // The lookup runs inside the lock so two requests for the same user cannot both fill the
+        // cache at once.
+        if (!UserTimezones.Keys.Contains(appUserId))
+        {
+          var user = GetUser(appUserId);
+          if (user == null)
+          {
+            return null;
+          }
+          var site =  siteService.GetSite(user.SiteId);
+          if (site == null)
+          {
+            return null;
+          }
+
+          // Throws if the site's TimeZoneId is not a time zone known to the machine.
+          ti = TimeZoneInfo.FindSystemTimeZoneById(site.TimeZoneId);
+          UserTimezones[appUserId] = ti;
+        }
+        else
+        {
+          ti = UserTimezones[appUserId];
+        }
+      }
+
+      return ti;
+    }
+  }
+}
