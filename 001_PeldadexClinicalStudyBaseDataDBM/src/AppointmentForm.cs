@@ -3,7 +3,6 @@ namespace Peldadex.ClinicalStudy.Base.Data.DBModel
     using System;
     using System.Collections.Generic;
     using System.Collections.Specialized;
-    using Validation;
     
     /// <summary>
     /// Links one Form to one Appointment and owns the FormAnswers given for it; setting either side

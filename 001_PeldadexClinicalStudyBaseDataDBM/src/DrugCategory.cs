@@ -4,7 +4,6 @@ namespace Peldadex.ClinicalStudy.Base.Data.DBModel
     using System.Collections.Generic;
     using System.Collections.Specialized;
     using System.ComponentModel;
-    using Validation;
     
     /// <summary>
     /// Lookup entity; its DrugClasses collection keeps each DrugClass's DrugCategory pointing back

@@ -4,7 +4,6 @@ namespace Peldadex.ClinicalStudy.Base.Data.DBModel
     using System.Collections.Generic;
     using System.Collections.Specialized;
     using System.ComponentModel;
-    using Validation;
     
     /// <summary>
     /// Lookup entity; its Drugs collection keeps each Drug's DrugType pointing back here.

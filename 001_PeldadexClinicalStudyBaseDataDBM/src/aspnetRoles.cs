@@ -4,7 +4,6 @@ namespace Peldadex.ClinicalStudy.Base.Data.DBModel
     using System.Collections.Generic;
     using System.Collections.Specialized;
     using System.ComponentModel;
-    using Validation;
     
     /// <summary>
     /// Role entity with two separate collections of user-role rows, each tied to its own

@@ -1,0 +1,13 @@
+#!/usr/bin/env bash
+# Builds every part and runs the tests; ends with "N passed, N failed".
+set -uo pipefail
+cd "$(dirname "$0")"
+dotnet build Peldadex.sln -nologo -v q || exit 1
+runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
+out=$(mktemp)
+mono "$runner" tests/bin/Debug/net48/Peldadex.Tests.dll -noshadow 2>&1 | tee "$out"
+total=$(grep -oE 'Total: [0-9]+' "$out" | grep -oE '[0-9]+' | head -1)
+failed=$(grep -oE '(Errors|Failed): [0-9]+' "$out" | grep -oE '[0-9]+' | awk '{s+=$1} END {print s+0}')
+[ -n "$total" ] || { echo "0 passed, 1 failed"; exit 1; }
+echo "$((total - failed)) passed, $failed failed"
+[ "$failed" -eq 0 ]
