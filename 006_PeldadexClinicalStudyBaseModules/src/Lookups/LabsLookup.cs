@@ -3,6 +3,8 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Web.Mvc;
 using Peldadex.ClinicalStudy.Base.Data.DBModel;
+using Peldadex.ClinicalStudy.Base.Modules.Common.Enumeration;
+using FormType = Peldadex.ClinicalStudy.Base.Modules.Common.Enumeration.StudyFormType;
 
 namespace Peldadex.ClinicalStudy.Base.Modules.Lookups
 {

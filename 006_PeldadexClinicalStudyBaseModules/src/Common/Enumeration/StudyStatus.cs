@@ -19,6 +19,10 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Common.Enumeration
         StartedStatus = 12,
         InProgressStatus = 14,
         EndedStatus = 20,
-        Unknown=99
+        Unknown=99,
+        Active = ActiveStatus,
+        Enrolled = ActiveStatus,
+        InProgress = InProgressStatus,
+        Completed = CompletedStatus
     }
 }

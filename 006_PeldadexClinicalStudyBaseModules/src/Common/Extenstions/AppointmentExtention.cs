@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Peldadex.ClinicalStudy.Base.Data.DBModel;
 using Peldadex.ClinicalStudy.Base.Modules.Models.Study;
-using Peldadex.ClinicalStudy.Base.Modules.Models.StudySubject;
 
 namespace Peldadex.ClinicalStudy.Base.Modules.Common.Extenstions
 {

@@ -1,6 +1,5 @@
 using System.ComponentModel.DataAnnotations;
 using System.Web.Mvc;
-using Peldadex.ClinicalStudy.Base.Modules.Common.StudyValidation;
 
 namespace Peldadex.ClinicalStudy.Base.Modules.Models.StudyForm
 {

@@ -19,6 +19,16 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Loggers
             WriteToFile("*** ERROR " + ex.Message + " " + ex.StackTrace, source);
         }
 
+        public void Log(string msg)
+        {
+            WriteToFile(msg, null);
+        }
+
+        public void LogFormat(string text, params object[] p)
+        {
+            WriteToFile(string.Format(text, p), null);
+        }
+
         public void Log(string msg, string source)
         {
             WriteToFile(msg, source);

@@ -24,6 +24,11 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
         }
         #endregion
 
+        public virtual Setting FindSettingByName(string name)
+        {
+            return UnitOfWork.Settings.Where(s => s.Name == name).FirstOrDefault();
+        }
+
         #region Time Zones
         /// <summary>
         /// Static, so time zones are shared by all instances and kept for the life of the process.

@@ -118,6 +118,18 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
             return appt.ToAppointmentModel();
         }
 
+        public virtual ICollection<StudyFormModel> GetAppointmentFormsAll(int appointmentId)
+        {
+            var af = from f in UnitOfWork.Forms
+                     join vf in UnitOfWork.VisitForms on f.FormId equals vf.FormId
+                     join a in UnitOfWork.Appointments on vf.VisitId equals a.VisitId
+                     where a.AppointmentId == appointmentId
+                     orderby vf.SortOrder
+                     select f;
+
+            return af.ToList().ToFormModelList();
+        }
+
         public virtual ICollection<StudyFormModel> GetAppointmentFormsForStatus(int appointmentId, int statusId)
         {
             var af = from f in UnitOfWork.Forms

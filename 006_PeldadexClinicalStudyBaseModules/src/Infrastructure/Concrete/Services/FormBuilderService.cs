@@ -188,6 +188,14 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
         #region UI
 
         /// <summary>
+        /// Sets the layout the form is shown in.
+        /// </summary>
+        public virtual void ViewForm(StudyFormModel form, Common.Enumeration.FormLayoutType layout)
+        {
+            form.LayoutType = (int)layout;
+        }
+
+        /// <summary>
         /// Return all formsi.e. Draft, Published and Archived
         /// from database.
         /// </summary>
@@ -204,8 +212,8 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
                 (showAll ? UnitOfWork.Forms.Include("Questions").OrderBy(f => f.SortOrder) : UnitOfWork.Forms.Where(forms => forms.Status == 1).Include("Questions").OrderBy(f => f.SortOrder))
                 :
                     (showAll ? UnitOfWork.Forms.OrderBy(f => f.SortOrder) : UnitOfWork.Forms.Where(forms => forms.Status == 1).OrderBy(f => f.SortOrder));
-            var forms = result.ToList();
-            var model = forms.Select(form => form.ToFormModel()).ToList();
+            var formList = result.ToList();
+            var model = formList.Select(form => form.ToFormModel()).ToList();
             UnitOfWork.LazyLoadingOn = true;
             return model;
         }
@@ -227,8 +235,8 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
                 (showAll ? UnitOfWork.Forms.Where(forms => forms.FormType == (int)formType).Include("Questions").OrderBy(f => f.SortOrder) : UnitOfWork.Forms.Where(forms => forms.Status == 1 && forms.FormType == (int)formType).Include("Questions").OrderBy(f => f.SortOrder))
                 :
                     (showAll ? UnitOfWork.Forms.Where(forms => forms.FormType == (int)formType).OrderBy(f => f.SortOrder) : UnitOfWork.Forms.Where(forms => forms.Status == 1 && forms.FormType == (int)formType).OrderBy(f => f.SortOrder));
-            var forms = result.ToList();
-            var model = forms.Select(form => form.ToFormModel()).ToList();
+            var formList = result.ToList();
+            var model = formList.Select(form => form.ToFormModel()).ToList();
             UnitOfWork.LazyLoadingOn = true;
             return model;
         }

@@ -202,7 +202,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
         }
        
         public virtual
-         ICollection<DrugModel> GetDrugsByClass(int classId, out int totalCoutn, int pageIndex = 0, int pageSize = 20)
+         ICollection<DrugModel> GetDrugsByClass(int classId, ref int totalCoutn, int pageIndex = 0, int pageSize = 20)
         {
             // The count is taken over the whole class before paging, so callers can work out how
             // many pages there are.
@@ -223,7 +223,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
         public ICollection<DrugModel> GetDrugsByClass(int classId)
         {
             int totalCoutn = 0;
-            return GetDrugsByClass(classId, out totalCoutn, 0, 200);
+            return GetDrugsByClass(classId, ref totalCoutn, 0, 200);
         }
         
         /// <summary>

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using Peldadex.ClinicalStudy.Base.Data.DBModel;
 using Peldadex.ClinicalStudy.Base.Data.EF;
-using Peldadex.ClinicalStudy.Base.Data.EF.Extensions;
 using Peldadex.ClinicalStudy.Base.Modules.Common.Enumeration;
 using Peldadex.ClinicalStudy.Base.Modules.Common.Extenstions;
 using Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Interfaces.Services;

@@ -4,7 +4,7 @@ using System.Linq;
 using Peldadex.ClinicalStudy.Base.Data.DBModel;
 using Peldadex.ClinicalStudy.Base.Data.EF;
 using Peldadex.ClinicalStudy.Base.Modules.Common.Extenstions;
-using Peldadex.ClinicalStudy.Base.Modules.Common.Util;
+using Peldadex.ClinicalStudy.Base.Modules.Common;
 using Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Interfaces.Services;
 using Peldadex.ClinicalStudy.Base.Modules.Models.StudySite;
 using Peldadex.ClinicalStudy.Base.Modules.Models.User;
@@ -103,7 +103,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
             // SingleOrDefault gives null for an unknown id, and that null is passed on by ref to
             // the copy.
             var site = UnitOfWork.Sites.Where(s => s.SiteId == siteModel.SiteId).SingleOrDefault();
-            siteModel.CopyFromModel<SiteModel, Site>(ref site);
+            Util.CopyFromModel<SiteModel, Site>(siteModel, ref site);
             UnitOfWork.Commit();
         }
 

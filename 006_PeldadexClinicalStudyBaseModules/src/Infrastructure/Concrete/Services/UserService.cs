@@ -87,6 +87,45 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
       UnitOfWork.Commit();
     }
 
+    public virtual ICollection<AppUserModel> GetAllUsers(int statusId)
+    {
+      var users = UnitOfWork.AppUsers.Where(u => u.Status == statusId).OrderBy(au => au.SortOrder).ToList();
+      return users.Select(user => user.ToAppUserModel()).ToList();
+    }
+
+    public virtual void SetAppUserStatus(int appUserId, int statusId)
+    {
+      var appUser = UnitOfWork.AppUsers.Where(au => au.AppUserId == appUserId).Single();
+      appUser.Status = statusId;
+      UnitOfWork.Commit();
+    }
+
+    public virtual void AddToRole(int appUserId, int roleId)
+    {
+      Roles.AddUserToRole(GetUser(appUserId).UserName, RoleName(roleId));
+    }
+
+    public virtual void RemoveFromRole(int appUserId, int roleId)
+    {
+      Roles.RemoveUserFromRole(GetUser(appUserId).UserName, RoleName(roleId));
+    }
+
+    private static string RoleName(int roleId)
+    {
+      return Lookups.UtilLookup.RoleListLookup.Single(r => r.Value == roleId.ToString()).Text;
+    }
+
+    public virtual AppUserModel FindUserByEmail(string email)
+    {
+      var appUser = UnitOfWork.AppUsers.Where(au => au.aspnet_Membership.Email == email).FirstOrDefault();
+      return appUser == null ? null : GetUser(appUser.AppUserId);
+    }
+
+    public virtual void ResetPassword(int appUserId)
+    {
+      Membership.GetUser(GetUser(appUserId).UserName).ResetPassword();
+    }
+
     public virtual AppUserModel FindUserByName(string userName)
     {
       var appUserModel = UnitOfWork.AppUsers.Where(au => au.aspnet_Membership.aspnet_Users.UserName == userName).FirstOrDefault();

@@ -3,9 +3,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Interfaces.Services
     using System.Collections.Generic;
     using System.Data.Objects;
     using Peldadex.ClinicalStudy.Base.Data.EF;
-    using Peldadex.ClinicalStudy.Base.Modules.Models.Study.Comparer;
     using Peldadex.ClinicalStudy.Base.Modules.Models.StudyForm;
-    using Peldadex.ClinicalStudy.Base.Modules.Models.Project;
     using Peldadex.ClinicalStudy.Base.Modules.Common.Enumeration;
     using Peldadex.ClinicalStudy.Base.Modules.Models.StudyVisit;
 

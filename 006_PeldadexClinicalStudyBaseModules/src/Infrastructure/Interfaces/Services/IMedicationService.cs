@@ -3,15 +3,8 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Interfaces.Services
     using System;
     using System.Collections.Generic;
     using System.Data.Objects;
-    using Peldadex.ClinicalStudy.Base.Data.Common.QueryParameters;
-    using Peldadex.ClinicalStudy.Base.Data.Common.Utility;
     using Peldadex.ClinicalStudy.Base.Data.EF;
-    using Peldadex.ClinicalStudy.Base.Data.EF.DTOs;
-    using Peldadex.ClinicalStudy.Base.Data.EF.QueryMaps;
-    using Peldadex.ClinicalStudy.Base.Data.ObjectContext;
     using Peldadex.ClinicalStudy.Base.Modules.Models.Medication;
-    using Peldadex.ClinicalStudy.Base.Modules.Models.Project;
-    using Peldadex.ClinicalStudy.Base.Modules.Models.Study.Comparer;
     using Peldadex.ClinicalStudy.Base.Modules.Models.StudyForm;
     using Peldadex.ClinicalStudy.Base.Modules.Models.User;
     using Peldadex.ClinicalStudy.Base.Modules.Common.Enumeration;

@@ -2,15 +2,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Interfaces.Services
 {
     using System.Collections.Generic;
     using System.Data.Objects;
-    using Peldadex.ClinicalStudy.Base.Data.Common.QueryParameters;
-    using Peldadex.ClinicalStudy.Base.Data.Common.Utility;
     using Peldadex.ClinicalStudy.Base.Data.EF;
-    using Peldadex.ClinicalStudy.Base.Data.EF.DTOs;
-    using Peldadex.ClinicalStudy.Base.Data.EF.ObjectMaps;
-    using Peldadex.ClinicalStudy.Base.Data.EF.QueryMaps;
-    using Peldadex.ClinicalStudy.Base.Data.ObjectContext;
-    using Peldadex.ClinicalStudy.Base.Modules.Models.Project;
-    using Peldadex.ClinicalStudy.Base.Modules.Models.Study.Comparer;
     using Peldadex.ClinicalStudy.Base.Modules.Models.StudyForm;
     using Peldadex.ClinicalStudy.Base.Modules.Models.StudySite;
     using Peldadex.ClinicalStudy.Base.Modules.Models.User;

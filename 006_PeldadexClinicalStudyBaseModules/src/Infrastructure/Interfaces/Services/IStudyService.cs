@@ -4,16 +4,9 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Interfaces.Services
     using System.Collections.Generic;
     using System.Data.Objects;
     using System.Linq;
-    using Peldadex.ClinicalStudy.Base.Data.Common.QueryParameters;
-    using Peldadex.ClinicalStudy.Base.Data.Common.Utility;
     using Peldadex.ClinicalStudy.Base.Data.EF;
-    using Peldadex.ClinicalStudy.Base.Data.EF.DTOs;
-    using Peldadex.ClinicalStudy.Base.Data.EF.ObjectMaps;
-    using Peldadex.ClinicalStudy.Base.Data.EF.QueryMaps;
-    using Peldadex.ClinicalStudy.Base.Data.ObjectContext;
     using Peldadex.ClinicalStudy.Base.Modules.Models.Medication;
     using Peldadex.ClinicalStudy.Base.Modules.Models.Study;
-    using Peldadex.ClinicalStudy.Base.Modules.Models.Study.Comparer;
     using Peldadex.ClinicalStudy.Base.Modules.Models.StudyForm;
     using Peldadex.ClinicalStudy.Base.Modules.Models.StudySite;
     using Peldadex.ClinicalStudy.Base.Modules.Models.StudyVisit;
@@ -39,7 +32,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Interfaces.Services
         /// <param name="status">The status.</param>
         /// <returns>Forms</returns>
         ICollection<StudyFormModel> GetAppointmentForms(
-            int appointmentId, int? status
+            int appointmentId, int? status = null
         );
 
         /// <summary>
@@ -220,7 +213,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Interfaces.Services
         /// </summary>
         /// <param name="appointmentId">The appontment id.</param>
         /// <param name="status">The status Id.</param>
-        ICollection<StudyFormModel> GetAppointmentForms(int appointmentId, int? status);
+        ICollection<StudyFormModel> GetAppointmentForms(int appointmentId, int? status = null);
 
         /// <summary>
         /// Gets the subject.

@@ -1,0 +1,6 @@
+namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Interfaces.Services
+{
+    public interface IReportingService : IStudyServiceBase
+    {
+    }
+}
