@@ -1,8 +1,10 @@
 #!/usr/bin/env bash
-# Builds every part and runs the tests; ends with "N passed, N failed".
+# Builds every part, starts the programs (start.sh), runs the tests and stops the programs again;
+# ends with "N passed, N failed".
 set -uo pipefail
 cd "$(dirname "$0")"
-dotnet build Peldadex.sln -nologo -v q || exit 1
+bash start.sh || exit 1
+trap 'bash start.sh stop' EXIT
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 out=$(mktemp)
 mono "$runner" tests/bin/Debug/net48/Peldadex.Tests.dll -noshadow 2>&1 | tee "$out"

@@ -6,8 +6,9 @@ namespace Peldadex.DB.Util
     {
         public static string GetConnectionString()
         {
-            // Index 0 may be an entry inherited from machine.config, not this application's own.
-            return System.Configuration.ConfigurationManager.ConnectionStrings[0].ConnectionString;
+            // The application's own entry comes after those inherited from machine.config.
+            var connectionStrings = System.Configuration.ConfigurationManager.ConnectionStrings;
+            return connectionStrings[connectionStrings.Count - 1].ConnectionString;
         }
 
         public static string GetConnectionString(string name)

@@ -3,6 +3,13 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Data;
 using System.Data.SqlClient;
+using MySqlConnector;
+// The dynamic-form database is MariaDB: the helpers below run on MySqlConnector under the names
+// they were written with, and hand on the SqlParameters that FormsManagement builds.
+using SqlConnection = MySqlConnector.MySqlConnection;
+using SqlCommand = MySqlConnector.MySqlCommand;
+using SqlDataAdapter = MySqlConnector.MySqlDataAdapter;
+using SqlDataReader = MySqlConnector.MySqlDataReader;
 
 namespace Peldadex.DB.Util {
     /// <summary>
@@ -27,7 +34,7 @@ namespace Peldadex.DB.Util {
 
                     cmd.CommandType = CommandType.StoredProcedure;
                     foreach (SqlParameter p in vals) {
-                        cmd.Parameters.Add(p);
+                        cmd.Parameters.AddWithValue(p.ParameterName, p.Value ?? DBNull.Value);
                     }
                     // ExecuteScalar reads only the first column of the first row, so the procedure
                     // must select the new identity as its first result.
@@ -59,7 +66,7 @@ namespace Peldadex.DB.Util {
                     foreach (Object k in nvp.Keys) {
                         // For a key added more than once, NameValueCollection.Get returns the
                         // values joined by commas, for example "a,b", as a single parameter value.
-                        cmd.Parameters.Add(string.Format("@{0}", k), SqlDbType.VarChar).Value = nvp.Get(k.ToString());
+                        cmd.Parameters.Add(string.Format("@{0}", k), MySqlDbType.VarChar).Value = nvp.Get(k.ToString());
                     }
                     System.Object erg = cmd.ExecuteScalar();
 
@@ -87,7 +94,7 @@ namespace Peldadex.DB.Util {
 
                         cmd.CommandType = CommandType.StoredProcedure;
                         foreach (SqlParameter p in vals) {
-                            cmd.Parameters.Add(p);
+                            cmd.Parameters.AddWithValue(p.ParameterName, p.Value ?? DBNull.Value);
                         }
                         // ExecuteScalar is used only to run the procedure, and its result is
                         // discarded.
@@ -118,7 +125,7 @@ namespace Peldadex.DB.Util {
 
                     cmd.CommandType = CommandType.StoredProcedure;
                     foreach (SqlParameter p in vals) {
-                        cmd.Parameters.Add(p);
+                        cmd.Parameters.AddWithValue(p.ParameterName, p.Value ?? DBNull.Value);
                     }
 
                     SqlDataAdapter sda = new SqlDataAdapter(cmd);

@@ -38,6 +38,9 @@ namespace Peldadex.UI.FormManager.Support
                 oDropDown.DataValueField = "Value";
                 oDropDown.DataSource = DBHelper.GetDyanaFormsList();
                 oDropDown.DataBind();                
+                // Shows the form that is set, so applying without a new pick keeps it.
+                ListItem current = oDropDown.Items.FindByValue(oDynaFormViewer.StartFormID);
+                if (current != null) current.Selected = true;
                 oDropDown.EnableViewState = true;
 
                 Panel pnl = new Panel();
@@ -55,7 +58,7 @@ namespace Peldadex.UI.FormManager.Support
         {
             try
             {
-                // The placeholder's value "0" is still written when it is the selected item.
+                // The placeholder's value "0" is written only when it is picked.
                 if (oDropDown.SelectedItem != null)
                 {
                     oDynaFormViewer.StartFormID = oDropDown.SelectedValue;
