@@ -34,10 +34,12 @@ mariadbd --no-defaults --user=mysql --datadir="$data" --socket="$data/sock" --pi
 echo $! > "$run/mariadb.pid"
 for _ in $(seq 60); do sql -e 'select 1' > /dev/null 2>&1 && break; sleep 0.5; done
 if [ -n "$fresh" ]; then
-    sql -e "CREATE DATABASE dynaform CHARACTER SET utf8mb4 COLLATE utf8mb4_general_ci;
+    sql -e "CREATE DATABASE clinicalstudy CHARACTER SET utf8mb4 COLLATE utf8mb4_general_ci;
+            CREATE DATABASE dynaform CHARACTER SET utf8mb4 COLLATE utf8mb4_general_ci;
             CREATE USER 'peldadex'@'127.0.0.1' IDENTIFIED BY 'peldadex';
             CREATE USER 'peldadex'@'localhost' IDENTIFIED BY 'peldadex';
             GRANT ALL ON *.* TO 'peldadex'@'127.0.0.1'; GRANT ALL ON *.* TO 'peldadex'@'localhost';"
+    for f in 001_PeldadexClinicalStudyBaseDataDBM/sql/*.sql; do sql clinicalstudy < "$f"; done
     sql dynaform < 004_PeldadexDB/sql/dynaform.sql
 fi
 

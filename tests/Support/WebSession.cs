@@ -5,18 +5,18 @@ using System.Linq;
 using System.Net;
 using System.Text;
 using System.Text.RegularExpressions;
-using System.Web;
 
 namespace Peldadex.Tests.Support
 {
     /// <summary>
+    /// (System.Web's HttpUtility is left alone here: on Mono it puts the test domain on web
+    /// configuration, and the data tests then lose the domain's own config file.)
     /// A browser's part for the HTTP tests: keeps cookies, follows redirects, and posts a page's
     /// form fields back with the changes a user makes.
     /// </summary>
     public class WebSession
     {
         readonly CookieContainer _cookies = new CookieContainer();
-
         public static int Port(string name)
         {
             string root = AppDomain.CurrentDomain.BaseDirectory;
@@ -34,7 +34,7 @@ namespace Peldadex.Tests.Support
 
         public string Post(string url, IDictionary<string, string> fields)
         {
-            string body = string.Join("&", fields.Select(f => HttpUtility.UrlEncode(f.Key) + "=" + HttpUtility.UrlEncode(f.Value)));
+            string body = string.Join("&", fields.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value)));
             return Send(url, body);
         }
 
@@ -69,7 +69,7 @@ namespace Peldadex.Tests.Support
                 string type = Attribute(input.Value, "type");
                 string name = Attribute(input.Value, "name");
                 if (name != null && (type == "hidden" || type == "text"))
-                    fields[name] = HttpUtility.HtmlDecode(Attribute(input.Value, "value") ?? "");
+                    fields[name] = WebUtility.HtmlDecode(Attribute(input.Value, "value") ?? "");
             }
             return fields;
         }

@@ -22,7 +22,7 @@ namespace Peldadex.ClinicalStudy.Base.Data.EF
             // throws NullReferenceException in the constructor. The entry must be an EntityClient
             // connection string that carries the model metadata.
             var connectionString = ConfigurationManager.ConnectionStrings[ConnectionStringName].ConnectionString;
-            _context = new ObjectContext(connectionString);
+            _context = new ClinicalStudyBaseEntities(connectionString);
             // Lazy loading is on by default, so reaching a navigation property can query the
             // database while the context is alive. LazyLoadingOn can switch it off per unit of
             // work.
@@ -224,12 +224,12 @@ namespace Peldadex.ClinicalStudy.Base.Data.EF
         #endregion
 
         /// <summary>
-        /// Each read builds a new ClinicalStudyBaseEntities that is separate from _context. Changes
-        /// made through it are not saved by Commit, and the caller must dispose it.
+        /// The unit of work's own context, so the stored procedures run beside its sets and
+        /// Commit saves what they change.
         /// </summary>
         public ClinicalStudyBaseEntities Context
         {
-            get { return new ClinicalStudyBaseEntities(); }
+            get { return (ClinicalStudyBaseEntities)_context; }
         }
 
     }
