@@ -8,6 +8,9 @@ using Xunit;
 namespace Peldadex.Tests
 {
     /// <summary>How 003's templates build the controls of each question, by answer type and layout.</summary>
+    /// <remarks>On Mono, System.Web's controls switch their domain to web configuration, which hides
+    /// the test config file from the data tests: test.sh runs these in a run of their own.</remarks>
+    [Trait("Run", "System.Web")]
     public class TemplateTests
     {
         static BaseDynaForm SampleForm()

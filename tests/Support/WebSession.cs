@@ -9,8 +9,6 @@ using System.Text.RegularExpressions;
 namespace Peldadex.Tests.Support
 {
     /// <summary>
-    /// (System.Web's HttpUtility is left alone here: on Mono it puts the test domain on web
-    /// configuration, and the data tests then lose the domain's own config file.)
     /// A browser's part for the HTTP tests: keeps cookies, follows redirects, and posts a page's
     /// form fields back with the changes a user makes.
     /// </summary>
