@@ -7,11 +7,12 @@ top=$(pwd)
 . ./settings.env
 run="$top/.run"
 data="$run/mariadb"
+study_root="$top/002_Peldadex/src/ClinicalStudy/Base/Web"
 dynaform_root="$top/stubs/DynaFormHost"
 mkdir -p "$run"
 
 stop() {
-    for name in nginx fcgi-dynaform mariadb; do
+    for name in nginx fcgi-study fcgi-dynaform mariadb; do
         if [ -f "$run/$name.pid" ]; then kill "$(cat "$run/$name.pid")" 2>/dev/null || true; rm -f "$run/$name.pid"; fi
     done
 }
@@ -43,13 +44,18 @@ if [ -n "$fresh" ]; then
     sql dynaform < 004_PeldadexDB/sql/dynaform.sql
 fi
 
+(cd "$study_root" && exec fastcgi-mono-server4 /socket=tcp:127.0.0.1:"$STUDY_FCGI_PORT" \
+    /applications=/:"$study_root" > "$run/fcgi-study.log" 2>&1) &
+echo $! > "$run/fcgi-study.pid"
 (cd "$dynaform_root" && exec fastcgi-mono-server4 /socket=tcp:127.0.0.1:"$DYNAFORM_FCGI_PORT" \
     /applications=/:"$dynaform_root" > "$run/fcgi-dynaform.log" 2>&1) &
 echo $! > "$run/fcgi-dynaform.pid"
-sed -e "s|@RUN@|$run|g; s|@DYNAFORM_ROOT@|$dynaform_root|g; s|@DYNAFORM_PORT@|$DYNAFORM_PORT|g; s|@DYNAFORM_FCGI_PORT@|$DYNAFORM_FCGI_PORT|g" \
+sed -e "s|@RUN@|$run|g; s|@STUDY_ROOT@|$study_root|g; s|@STUDY_PORT@|$STUDY_PORT|g; s|@STUDY_FCGI_PORT@|$STUDY_FCGI_PORT|g; s|@DYNAFORM_ROOT@|$dynaform_root|g; s|@DYNAFORM_PORT@|$DYNAFORM_PORT|g; s|@DYNAFORM_FCGI_PORT@|$DYNAFORM_FCGI_PORT|g" \
     nginx.conf > "$run/nginx.conf"
 nginx -c "$run/nginx.conf" > "$run/nginx.log" 2>&1 &
 echo $! > "$run/nginx.pid"
 
 for _ in $(seq 120); do curl -sf -o /dev/null "http://127.0.0.1:$DYNAFORM_PORT/Default.aspx" && break; sleep 1; done
+for _ in $(seq 120); do curl -sf -o /dev/null "http://127.0.0.1:$STUDY_PORT/Account/LogOn" && break; sleep 1; done
+echo "Study application: http://127.0.0.1:$STUDY_PORT/ (log on as admin, password Admin#2026)"
 echo "Dynamic-form example page: http://127.0.0.1:$DYNAFORM_PORT/Default.aspx"

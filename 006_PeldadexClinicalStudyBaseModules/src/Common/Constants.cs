@@ -7,5 +7,6 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Common
     {
         public const int DefaultPsycotropicCategory = 1;
         public const int DefaultNonPsychotropicClass = 1;
+        public const int NonPsychotropicDrugType = 2;
     }
 }

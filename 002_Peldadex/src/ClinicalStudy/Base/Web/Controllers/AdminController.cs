@@ -4,8 +4,6 @@ using Peldadex.ClinicalStudy.Base.Data.DBModel;
 using Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services;
 using Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Interfaces.Services;
 using Peldadex.ClinicalStudy.Base.Modules.Models.Schedule;
-using Peldadex.ClinicalStudy.Base.Modules.Models.Site;
-using Peldadex.ClinicalStudy.Base.Web.Models;
 
 
 namespace Peldadex.ClinicalStudy.Base.Web.Controllers
@@ -20,7 +18,6 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
         }
 
         [Authorize(Roles = "Admin")]
-        [ValidateAntiForgeryTokenAttribute]
         public ActionResult Index()
         {
            
@@ -28,7 +25,6 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
         }
 
         [Authorize(Roles = "Admin")]
-        [ValidateAntiForgeryTokenAttribute]
         public ActionResult SiteSettings()
         {
            
@@ -36,7 +32,6 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
         }
 
          [Authorize(Roles = "Admin")]
-         [ValidateAntiForgeryTokenAttribute]
         public ActionResult StudySteps()
         {
             return View();

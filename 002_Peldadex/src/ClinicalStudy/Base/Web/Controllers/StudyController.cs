@@ -248,7 +248,7 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
                 DrugModel newDrug = new DrugModel()
                 {
                     DrugClassId = classId,
-                    DrugTypeId = (int)DrugType.NonPsychotropic,
+                    DrugTypeId = Peldadex.ClinicalStudy.Base.Modules.Common.Constants.NonPsychotropicDrugType,
                     Name = drugNameId,
                     CreatedOn = DateTime.UtcNow,
                     Description = "Over counter Non psychotropic drug",

@@ -7,7 +7,6 @@ using Peldadex.ClinicalStudy.Base.Data.DBModel;
 
 using Peldadex.ClinicalStudy.Base.Modules.Common.Enumeration;
 using Peldadex.ClinicalStudy.Base.Modules.Common.Extenstions;
-using Peldadex.ClinicalStudy.Base.Modules.Common.Model;
 using Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Interfaces.Services;
 using Peldadex.ClinicalStudy.Base.Modules.Models.StudySite;
 using Peldadex.ClinicalStudy.Base.Modules.Models.User;
@@ -177,7 +176,7 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
                 _service.CreateApointment(nsubject.SubjectId, firstAppt);
 
                 // Apply all active forms at firstvisit
-                 var visitStepId_1 = (int?)1;  // assume visit step id is 1
+                 var visitStepId_1 = 1;  // assume visit step id is 1
                 var availableVisitsMapping = _service.GetVisitStepAvailableVisitsMap(visitStepId_1);
                 _service.MapAvailableSubjectVisits(nsubject.SubjectId, availableVisitsMapping);
 

@@ -1,0 +1,1 @@
+<%@ Application Codebehind="Global.asax.cs" Inherits="ClinicalStudy.Base.Web.MvcApplication" Language="C#" %>
