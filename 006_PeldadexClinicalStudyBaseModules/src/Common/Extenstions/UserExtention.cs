@@ -23,6 +23,8 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Common.Extenstions
             // Site is always set to a newly built SiteModel, so the model does not share the
             // entity's Site object.
             To(appUser.Site, ref siteModel);
+            // The copy shares the tracked site's AppUsers list; the model must not join that list.
+            siteModel.AppUsers = null;
             appUserModel.Site = siteModel;
             try
             {

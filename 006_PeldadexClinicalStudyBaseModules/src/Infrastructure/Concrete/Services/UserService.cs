@@ -62,7 +62,10 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
 
       UnitOfWork.AppUsers.AddObject(appUser);
       UnitOfWork.Commit();
-      return appUser.ToAppUserModel();
+      // The login's e-mail is not stored on AppUser; it is handed back for the update that links them.
+      var created = appUser.ToAppUserModel();
+      created.Email = appUserModel.Email;
+      return created;
     }
 
     public virtual void DeleteAppUser(int appUserId)
@@ -73,13 +76,14 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
       {
         // Role link, membership row and users row are removed before the AppUser so the login
         // leaves no orphaned rows; all of it is saved by the single Commit below.
+        // The users row is found first: deleting the membership row clears user.UserId.
+        var aspNetUsers = UnitOfWork.AspNetUsers.Where(nu => nu.UserId == user.UserId).FirstOrDefault();
         var appUsersInRole = UnitOfWork.AspNetUsersInRoles.Where(uir => uir.UserId == user.UserId).FirstOrDefault();
         if (appUsersInRole != null) UnitOfWork.AspNetUsersInRoles.DeleteObject(appUsersInRole);
 
         var appMembership = UnitOfWork.AspNetMembership.Where(mem => mem.UserId == user.UserId).FirstOrDefault();
         if (appMembership != null) UnitOfWork.AspNetMembership.DeleteObject(appMembership);
 
-        var aspNetUsers = UnitOfWork.AspNetUsers.Where(nu => nu.UserId == user.UserId).FirstOrDefault();
         if (aspNetUsers != null) UnitOfWork.AspNetUsers.DeleteObject(aspNetUsers);
       }
 

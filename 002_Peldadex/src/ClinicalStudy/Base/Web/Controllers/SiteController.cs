@@ -15,7 +15,6 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
             _service = service;
         }
 
-        [ValidateAntiForgeryToken]
         [Authorize(Roles = "Admin")]
         public ActionResult Index()
         {
@@ -26,7 +25,6 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
         // GET: /Site/Create
 
         [Authorize(Roles = "Admin")]
-        [ValidateAntiForgeryToken]
         public ActionResult Create()
         {
             return View();
@@ -70,7 +68,6 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
 
         //
         // GET: /Site/Edit/5
-        [ValidateAntiForgeryToken]
         [Authorize(Roles = "Admin")]
         public ActionResult Edit(int id)
         {

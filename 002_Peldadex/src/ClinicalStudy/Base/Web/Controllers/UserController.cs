@@ -82,13 +82,11 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
             return RedirectToAction("Index");
         }
 
-        [ValidateAntiForgeryToken]
         public ActionResult Details(int id)
         {
             return View();
         }
 
-        [ValidateAntiForgeryToken]
         public ActionResult Edit(int id)
         {
             var userModel = _service.GetUser(id);
@@ -115,7 +113,6 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
             return View(userModel);
         }
 
-        [ValidateAntiForgeryToken]
         public ActionResult Index(int? siteId)
         {
             if (siteId.HasValue && siteId.Value > 0)

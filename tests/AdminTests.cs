@@ -1,0 +1,101 @@
+using System;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using Peldadex.Tests.Support;
+using Xunit;
+
+namespace Peldadex.Tests
+{
+    /// <summary>Admin pages, sites and users, run as the seeded admin.</summary>
+    public class AdminTests
+    {
+        static string Unique(string prefix)
+        {
+            return prefix + Guid.NewGuid().ToString("N").Substring(0, 6);
+        }
+
+        [Fact]
+        public void AdminPagesOpen()
+        {
+            var app = StudyApp.LogOnAsAdmin();
+            Assert.Contains("<h2>Admin</h2>", app.Get(StudyApp.Root + "/Admin"));
+            Assert.Contains("<h2>Site settings</h2>", app.Get(StudyApp.Root + "/Admin/SiteSettings"));
+            Assert.Contains("<h2>Study steps</h2>", app.Get(StudyApp.Root + "/Admin/StudySteps"));
+        }
+
+        [Fact]
+        public void SiteIsCreatedEditedAndDeleted()
+        {
+            var app = StudyApp.LogOnAsAdmin();
+            string code = Unique("S");
+            string list = app.Submit(app.Get(StudyApp.Root + "/Site/Create"), "/Site/Create", new Dictionary<string, string>
+            {
+                { "Name", "North " + code }, { "Code", code }, { "Description", "d" }, { "Status", "1" },
+                { "TimeZoneId", "Europe/Berlin" }, { "TimeZoneOffset", "1" }, { "SortOrder", "5" }
+            });
+            Assert.Contains("<td>North " + code + "</td><td>" + code + "</td><td>d</td><td>Active</td>", list);
+            string id = Regex.Match(list, code + "</td>.*?/Site/Edit/(\\d+)", RegexOptions.Singleline).Groups[1].Value;
+
+            string edit = app.Get(StudyApp.Root + "/Site/Edit/" + id);
+            list = app.Submit(edit, "/Site/Edit/" + id, new Dictionary<string, string> { { "Name", "South " + code }, { "Status", "1" } });
+            Assert.Contains("<td>South " + code + "</td>", list);
+
+            list = app.Post(StudyApp.Root + "/Site/Delete/" + id, new Dictionary<string, string> { { "__RequestVerificationToken", StudyApp.Token(list) } });
+            Assert.DoesNotContain(code, list);
+        }
+
+        static Dictionary<string, string> NewUser(string login)
+        {
+            return new Dictionary<string, string>
+            {
+                { "UserName", login }, { "Password", "secret1" }, { "ConfirmPassword", "secret1" }, { "Email", login + "@example.org" },
+                { "FirstName", "Ann" }, { "LastName", "Lee" }, { "RoleId", "1" }, { "SiteId", "1" }, { "Status", "1" }
+            };
+        }
+
+        [Fact]
+        public void UserIsCreatedListedUnderItsSiteEditedDeletedAndCanLogOn()
+        {
+            var app = StudyApp.LogOnAsAdmin();
+            string login = Unique("u");
+            app.Submit(app.Get(StudyApp.Root + "/User/Create"), "/User/Create", NewUser(login));
+
+            string list = app.Get(StudyApp.Root + "/User?siteId=1");
+            Assert.Matches("<td>" + login + "</td><td>Ann</td><td>Lee</td><td>" + login + "@example.org</td>\\s*<td>Main site</td>", list);
+            Assert.Contains("(filtered;", list);
+            Assert.DoesNotContain("(filtered;", app.Get(StudyApp.Root + "/User?siteId=-1"));
+            string id = Regex.Match(list, login + "</td>.*?/User/Edit/(\\d+)", RegexOptions.Singleline).Groups[1].Value;
+
+            Assert.Contains("Welcome to CLIRES-3", new StudyApp().LogOn(login, "secret1"));
+
+            string edit = app.Get(StudyApp.Root + "/User/Edit/" + id);
+            Assert.Equal(login + "@example.org", WebSession.Fields(edit)["Email"]);
+            list = app.Submit(edit, "/User/Edit/" + id, new Dictionary<string, string>
+            {
+                { "LastName", "Leeds" }, { "RoleId", "1" }, { "SiteId", "1" }, { "Status", "1" }
+            });
+            Assert.Contains("<td>Ann</td><td>Leeds</td>", list);
+
+            list = app.Post(StudyApp.Root + "/User/Delete/" + id, new Dictionary<string, string> { { "__RequestVerificationToken", StudyApp.Token(list) } });
+            Assert.DoesNotContain("<td>" + login + "</td>", list);
+            Assert.Contains("The user name or password provided is incorrect.", new StudyApp().LogOn(login, "secret1"));
+        }
+
+        [Fact]
+        public void UserFormIsShownAgainWithItsMessage()
+        {
+            var app = StudyApp.LogOnAsAdmin();
+            string form = app.Get(StudyApp.Root + "/User/Create");
+
+            var noFirstName = NewUser(Unique("u"));
+            noFirstName["FirstName"] = "";
+            Assert.Contains("Missing first name", app.Submit(form, "/User/Create", noFirstName));
+
+            var otherConfirmation = NewUser(Unique("u"));
+            otherConfirmation["ConfirmPassword"] = "secret2";
+            string again = app.Submit(form, "/User/Create", otherConfirmation);
+            Assert.Contains("Invalid Confirm Password", again);
+            Assert.Contains("/User/Create", app.Url);
+        }
+    }
+}
