@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System;
 using System.Text.RegularExpressions;
 
 namespace Peldadex.Tests.Support
@@ -27,6 +28,25 @@ namespace Peldadex.Tests.Support
         public static string Token(string html)
         {
             return Regex.Match(html, "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]*)\"").Groups[1].Value;
+        }
+
+        /// <summary>
+        /// Enrols a subject with two alternative ids and a first visit on the given date (the page
+        /// posts a blank leading altId row); returns the summary page, or the form shown again.
+        /// </summary>
+        public string Enrol(string lastName, string dateOfBirth, string firstVisitDate)
+        {
+            string form = Get(Root + "/Subject/NewSubject");
+            var body = new List<KeyValuePair<string, string>>();
+            Action<string, string> add = (name, value) => body.Add(new KeyValuePair<string, string>(name, value));
+            add("__RequestVerificationToken", Token(form));
+            add("FirstName", "Ann"); add("LastName", lastName); add("DateOfBirth", dateOfBirth); add("Gender", "F");
+            add("Nickname", "A"); add("FamilyId", "F7"); add("Notes", "n");
+            add("firstvisitDate", firstVisitDate); add("firstvisitStartTime", "09:00"); add("firstvisitEndTime", "10:00");
+            add("altId", "");
+            add("altId", "X-1"); add("altIdDescription", "chart"); add("altIdComment", "c1");
+            add("altId", "X-2"); add("altIdDescription", "lab"); add("altIdComment", "c2");
+            return Post(Root + "/Subject/NewSubject", body);
         }
 
         /// <summary>Posts a page's form back with the given fields, as its submit button does.</summary>

@@ -30,7 +30,7 @@ namespace Peldadex.Tests.Support
             return Send(url, null);
         }
 
-        public string Post(string url, IDictionary<string, string> fields)
+        public string Post(string url, IEnumerable<KeyValuePair<string, string>> fields)
         {
             string body = string.Join("&", fields.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value)));
             return Send(url, body);

@@ -209,13 +209,16 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
         public void CreateApointmentWithSequence(int subjectId, ICollection<AppointmentModel> folowwingSequece)
         {
             // Every appointment in the sequence starts as not started, whatever status the
-            // incoming model carries; only visit, times and staff member are copied.
+            // incoming model carries; only visit, times and staff member are copied, and the
+            // site is the subject's.
+            var siteId = UnitOfWork.Subjects.Where(s => s.SubjectId == subjectId).Select(s => s.SiteId).Single();
             foreach (var app in folowwingSequece)
             {
                 var appointment = new Appointment()
                 {
                     VisitId = app.VisitId,
                     SubjectId = subjectId,
+                    SiteId = siteId,
                     StartTime = app.StartTime,
                     EndTime = app.EndTime,
                     Status = StudyStatus.NotStartedStatus.ToStatusInt(),

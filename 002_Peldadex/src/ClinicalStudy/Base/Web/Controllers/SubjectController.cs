@@ -25,7 +25,6 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
             _service = service;
         }
 
-        [ValidateAntiForgeryToken]
         [Authorize(Roles = "Admin,AppUser")]
         public ActionResult Index()
         {
@@ -97,7 +96,6 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
             return jsonResult;
         }
 
-        [ValidateAntiForgeryToken]
         [Authorize(Roles = "Admin,AppUser")]
         public ActionResult NewSubject()
         {
@@ -219,14 +217,12 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
             return Json(result);
         }
 
-        [ValidateAntiForgeryToken]
         [Authorize(Roles = "Admin,AppUser")]
         public ActionResult SubjectSearch()
         {
             return View();
         }
 
-        [ValidateAntiForgeryToken]
         [Authorize(Roles = "Admin,AppUser")]
         public ActionResult Summary(int sid)
         {
