@@ -48,6 +48,7 @@ namespace ClinicalStudy.Base.Web
         public static void RegisterGlobalFilters(GlobalFilterCollection filters)
         {
             filters.Add(new HandleErrorAttribute());
+            filters.Add(new JsonModelFilter());
         }
 
         public static void RegisterRoutes(RouteCollection routes)

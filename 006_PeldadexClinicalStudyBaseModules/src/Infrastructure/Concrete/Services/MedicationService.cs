@@ -31,10 +31,13 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
 
         public virtual int AddNewDrug(DrugModel drug)
         {
-            UnitOfWork.Drugs.AddObject(drug.ToDrug());
+            var newDrug = drug.ToDrug();
+            UnitOfWork.Drugs.AddObject(newDrug);
             UnitOfWork.Commit();
-            // The id is read from the model passed in, not from the entity saved by Commit.
-            return drug.DrugId;
+            // The new drug is a plain object that loads nothing lazily (its class, say); detached,
+            // later reads of it get the stored drug. The id is the one the database gave it.
+            UnitOfWork.DbContext.Detach(newDrug);
+            return newDrug.DrugId;
         }
 
         public virtual void AddNewDrugCategory(DrugCategoryModel drugCategoryModel)
@@ -155,8 +158,10 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
 
         public virtual DrugModel FindDrugByName(string drugName)
         {
-            // The name must match exactly; SingleOrDefault throws if two drugs share that name.
-            return UnitOfWork.Drugs.Where(d => d.Name.Equals(drugName)).SingleOrDefault().ToDrugModel();
+            // The name must match exactly; SingleOrDefault throws if two drugs share that name, and
+            // no match gives null.
+            var drug = UnitOfWork.Drugs.Where(d => d.Name.Equals(drugName)).SingleOrDefault();
+            return drug == null ? null : drug.ToDrugModel();
         }
 
         public virtual ICollection<DrugModel> FindNonPsychoDrugsByName(string drugName)
@@ -273,9 +278,10 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
             // method.
             UnitOfWork.Commit();
 
-            // The sDrug != null test makes the list empty when the id matched nothing, instead of
-            // dereferencing a null record inside the query.
-            return (from sd in UnitOfWork.SubjectDrugs where sDrug != null && sd.SubjectId == sDrug.SubjectId select sd).ToList().ToSubjectDrugModelList();
+            // A null subject id makes the list empty when the id matched nothing (the query cannot
+            // test the record itself for null).
+            int? subjectId = sDrug == null ? (int?)null : sDrug.SubjectId;
+            return (from sd in UnitOfWork.SubjectDrugs where sd.SubjectId == subjectId select sd).ToList().ToSubjectDrugModelList();
         }
 
         public SubjectDrugModel GetSubjectsDrug(int subjectDrugId)

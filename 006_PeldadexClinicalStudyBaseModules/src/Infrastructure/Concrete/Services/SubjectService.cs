@@ -255,7 +255,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
 
         public virtual ICollection<SubjectDrugModel> GetSubjectDrugPerAppointment(int appointmentId, bool isHistoryDrug = false)
         {
-            var suDrugs = UnitOfWork.SubjectDrugs.Where(sd => sd.AppointmentId == appointmentId && sd.IsBeforeStudy == true).ToList();
+            var suDrugs = UnitOfWork.SubjectDrugs.Where(sd => sd.AppointmentId == appointmentId && sd.IsBeforeStudy == isHistoryDrug).ToList();
             return suDrugs.Select(d => d.ToSubjectDrugModel()).ToList();
         }
 

@@ -24,7 +24,6 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
             _service = service;
         }
 
-        [ValidateAntiForgeryToken]
         [Authorize(Roles = "Admin,AppUser")]
         public ActionResult Index()
         {
@@ -43,7 +42,6 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
         }
 
         [Authorize(Roles = "Admin,AppUser")]
-        [ValidateAntiForgeryToken]
         public ActionResult Visit(int sid, int apid)
         {
             var mdl = _service.GetAppointment(apid);

@@ -1,0 +1,140 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Peldadex.Tests.Support;
+using Xunit;
+
+namespace Peldadex.Tests
+{
+    /// <summary>Appointments, the visit page, medications and substances.</summary>
+    public class StudyTests
+    {
+        readonly StudyApp _app = StudyApp.LogOnAsAdmin();
+        readonly string _last = "Vis" + Guid.NewGuid().ToString("N").Substring(0, 6);
+        string _sid, _apid, _token;
+
+        /// <summary>Enrols a subject and finds its first appointment in the site's list.</summary>
+        string EnrolAndList()
+        {
+            _app.Enrol(_last, "1980-05-06", "2027-04-05");
+            _sid = Regex.Match(_app.Url, "sid=(\\d+)").Groups[1].Value;
+            string list = _app.Submit(_app.Get(StudyApp.Root + "/Study"), "/Study/MyAppointments", new Dictionary<string, string>
+            {
+                { "from", "2027-04-01" }, { "to", "2027-06-30" }, { "showForAll", "true" }
+            });
+            _apid = Regex.Match(list, "/Study/Visit\\?sid=" + _sid + "&amp;apid=(\\d+)\">Ann " + _last + "</a></td>\\s*<td>Baseline").Groups[1].Value;
+            _token = StudyApp.Token(list);
+            return list;
+        }
+
+        string Json(string action, object fields)
+        {
+            var body = fields.GetType().GetProperties().ToDictionary(p => p.Name, p => Convert.ToString(p.GetValue(fields, null)));
+            body["__RequestVerificationToken"] = _token;
+            return _app.Post(StudyApp.Root + "/Study/" + action, body);
+        }
+
+        string Visit()
+        {
+            return Regex.Replace(_app.Get(StudyApp.Root + "/Study/Visit?sid=" + _sid + "&apid=" + _apid), "\\s+", " ");
+        }
+
+        [Fact]
+        public void AppointmentsOfARangeListTheFirstAndFollowUpVisits()
+        {
+            Assert.Contains("<h2>My appointments</h2>", _app.Get(StudyApp.Root + "/Study"));
+            string list = Regex.Replace(EnrolAndList(), "\\s+", " ");
+            Assert.NotEmpty(_apid);
+            Assert.Contains(">Ann " + _last + "</a></td> <td>Baseline</td><td>04/05/2027 ", list);
+            Assert.Contains(">Ann " + _last + "</a></td> <td>Week 4</td><td>05/03/2027 ", list);
+        }
+
+        [Fact]
+        public void VisitPageShowsTheFirstAppointment()
+        {
+            EnrolAndList();
+            string visit = Visit();
+            Assert.Contains("<h2>Baseline: Ann " + _last + "</h2>", visit);
+            Assert.Contains("This is the first visit.", visit);
+            Assert.Contains("Subject " + _sid + " (MS-" + _sid + ")", visit);
+        }
+
+        [Fact]
+        public void DrugLookupsListCategoriesClassesAndNames()
+        {
+            EnrolAndList();
+            Assert.Contains("\"DrugCategoryId\":1,\"Name\":\"Psychotropic\"", Json("GetPrescriptionDrugCategory", new { }));
+            Assert.Contains("\"DrugClassId\":2,\"DrugCategoryId\":1,\"Name\":\"Antidepressants\"", Json("GetPrescriptionDrugClass", new { categoryId = 1 }));
+            Assert.Contains("\"DrugId\":1,\"DrugClassId\":2,\"DrugTypeId\":1,\"Name\":\"Sertraline\"", Json("GetPrescriptionDrugNames", new { classId = 2 }));
+            Assert.Contains("\"Name\":\"Ibuprofen\"", Json("FindDrugName", new { name = "Ibu" }));
+        }
+
+        [Fact]
+        public void HistoryAndPrescriptionDrugsAreAddedStoppedChangedAndDeleted()
+        {
+            EnrolAndList();
+            string history = Json("AddMedicationHistory", new
+            {
+                subjectId = _sid, appointmentId = _apid, categoryId = 1, classId = 2, drugNameId = 1, dose = "50", doseUnit = "mg",
+                startDate = "2020-01-01", endDate = "2020-06-01", isBeforeStudy = true, multipleTrialId = 10, durationUsedWeeks = 20,
+                reasonStoppedId = 30, responseTypeId = 40, treatmentInducedId = 50, comments = "hist"
+            });
+            Assert.Contains("\"IsBeforeStudy\":true,\"Dosage\":\"50\"", history);
+
+            string prescription = Json("AddPrescriptionDrug", new
+            {
+                subjectId = _sid, appointmentId = _apid, classId = 2, drugNameId = 2, dose = 20, doseUnit = "mg",
+                startDate = "2027-04-05", endDate = "", isBeforeStudy = false, comments = "rx", frequencyId = 18
+            });
+            string id = Regex.Match(prescription, "\"SubjectDrugId\":(\\d+),\"SubjectId\":" + _sid + ",\"DrugId\":2,").Groups[1].Value;
+            Assert.NotEmpty(id);
+            // The visit shows both the history drug and the current one, each once.
+            string visit = Visit();
+            Assert.Contains("<td>Sertraline</td><td>50 </td>", visit);
+            Assert.Contains("<td>" + id + "</td><td>Fluoxetine</td><td>20 mg</td>", visit);
+            Assert.Single(Regex.Matches(visit, "<td>Fluoxetine</td>").Cast<Match>());
+
+            Assert.Matches("\"SubjectDrugId\":" + id + ",.*?\"IsStopped\":true", Json("StopPrescriptionDrug", new { subjectDrugId = id, stopDate = "2027-05-01" }));
+            Json("ChangePrescriptionDrugDose", new { subjectDrugId = id, dose = 40, changeDate = "2027-05-02" });
+            Assert.Contains("<td>" + id + "</td><td>Fluoxetine</td><td>40 mg</td> <td>04/05/2027 00:00:00</td><td>05/01/2027 00:00:00</td>", Visit());
+
+            Json("DeleteSubjectsPrescriptionDrug", new { subjectDrugId = id });
+            Assert.DoesNotContain("<td>Fluoxetine</td>", Visit());
+        }
+
+        [Fact]
+        public void NonPsychotropicDrugIsAddedToTheListOnlyOnce()
+        {
+            EnrolAndList();
+            string name = "Zinc" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            for (int dose = 1; dose <= 2; dose++)
+                Json("AddSubjectNonSychotropicDrug", new
+                {
+                    subjectId = _sid, appointmentId = _apid, classId = 1, drugNameId = name, dose, doseUnit = "mg",
+                    startDate = "2027-04-05", endDate = "", isBeforeStudy = false, comments = "otc", frequencyId = 18
+                });
+            string found = Json("FindDrugName", new { name });
+            Assert.Single(Regex.Matches(found, "\"DrugId\":").Cast<Match>());
+            string drugId = Regex.Match(found, "\"DrugId\":(\\d+)").Groups[1].Value;
+            string visit = Visit();
+            Assert.Contains("<td>" + name + "</td><td>1 mg</td>", visit);
+            Assert.Contains("<td>" + name + "</td><td>2 mg</td>", visit);
+            Assert.NotEqual("0", drugId);
+        }
+
+        [Fact]
+        public void SubstanceIsAddedAndDeleted()
+        {
+            EnrolAndList();
+            string added = Json("AddSubstance", new
+            {
+                subjectId = _sid, appointmentId = _apid, kind = "Alcohol", name = "Beer", dose = 2, unit = "cans", comment = "weekly", frequencyId = 19
+            });
+            string id = Regex.Match(added, "\"RecreationalDrugOrSubstanceId\":(\\d+),\"Name\":\"Beer\"").Groups[1].Value;
+            Assert.Contains("<td>Alcohol</td><td>Beer</td><td>2 cans</td><td>weekly</td>", Visit());
+            Json("DeleteSubjectsSubstance", new { substanceId = id });
+            Assert.DoesNotContain("<td>Beer</td>", Visit());
+        }
+    }
+}
