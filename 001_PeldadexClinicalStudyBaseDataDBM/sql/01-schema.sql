@@ -24,6 +24,7 @@ CREATE TABLE `DrugCategories` (
   `SortOrder` INT NOT NULL,
   `Status` INT NOT NULL,
   `CreatedOn` DATETIME(3) NOT NULL,
+  `UpdatedOn` DATETIME(3) NULL,
   PRIMARY KEY (`DrugCategoryId`)
 );
 
@@ -49,6 +50,7 @@ CREATE TABLE `DrugTypes` (
   `SortOrder` INT NOT NULL,
   `Status` INT NOT NULL,
   `CreatedOn` DATETIME(3) NOT NULL,
+  `UpdatedOn` DATETIME(3) NULL,
   PRIMARY KEY (`DrugTypeId`)
 );
 
@@ -466,7 +468,9 @@ CREATE TABLE `AppointmentForms` (
   `Comments` TEXT NULL,
   `TotalScore` INT NOT NULL,
   `Status` INT NOT NULL,
+  `UpdatedOn` DATETIME(3) NULL,
   `SortOrder` INT NULL,
+  `CreatedOn` DATETIME(3) NULL,
   `CreatedBy` TEXT NULL,
   `UpdatedBy` TEXT NULL,
   PRIMARY KEY (`AppointmentFormId`),

@@ -1,6 +1,7 @@
 -- Seed data the study code assumes: the first visit and visit step 1 with its sequence, the code
 -- lists of the medication pages (Code 18 is the default dosage frequency), question and field
--- types, the drug category, class and type rows behind Common.Constants, one site, the roles and
+-- types, the drug category, class and type rows behind Common.Constants, a form of each layout
+-- (1 horizontal, 2 vertical, 45 two columns) on the first visit and one lab, one site, the roles and
 -- one admin login (user admin, password Admin#2026; the hash is the membership stand-in's:
 -- Base64(SHA-256(salt bytes + UTF-16 password))).
 SET @now = UTC_TIMESTAMP(3);
@@ -45,6 +46,34 @@ INSERT INTO DrugTypes (DrugTypeId, Name, Description, SortOrder, Status, Created
 INSERT INTO Drugs (DrugId, DrugClassId, DrugTypeId, Name, SortOrder, Status, CreatedOn) VALUES
   (1, 2, 1, 'Sertraline', 1, 1, @now), (2, 2, 1, 'Fluoxetine', 2, 1, @now), (3, 3, 1, 'Risperidone', 3, 1, @now),
   (4, 1, 2, 'Ibuprofen', 4, 1, @now);
+
+-- A free-text or date question keeps its text on an answer row of its own (StudyService.SaveFormAnswers).
+INSERT INTO Forms (FormId, Name, Code, FormType, Title, Description, Directions, IsFilledBySubject, ShowTotalScore,
+  LayoutType, SortOrder, Status, CreatedOn) VALUES
+  (1, 'Mood questionnaire', 'MOOD', 0, 'Mood', 'How the subject feels', 'Answer every question.', 0, 0, 2, 1, 1, @now),
+  (2, 'Sleep diary', 'SLEEP', 0, 'Sleep', 'The last week''s sleep', NULL, 1, 0, 1, 2, 1, @now),
+  (3, 'Intake', 'INTAKE', 0, 'Intake', 'Facts at enrolment', NULL, 0, 0, 45, 3, 1, @now),
+  (4, 'Blood panel', 'BLOOD', 1, 'Blood panel', 'Standard blood tests', NULL, 0, 0, 2, 4, 1, @now);
+INSERT INTO Questions (QuestionId, FormId, QuestionTypeId, FieldDataTypeId, QuestionText, SortOrder, Status, IsRequired,
+  CreatedOn, UpdatedOn) VALUES
+  (1, 1, 1, 1, 'How is your mood today?', 1, 1, 1, @now, @now),
+  (2, 1, 2, 1, 'Which of these did you have this week?', 2, 1, 0, @now, @now),
+  (3, 1, 3, 1, 'Anything else to tell?', 3, 1, 0, @now, @now),
+  (4, 1, 4, 3, 'Date of the last low day', 4, 1, 0, @now, @now),
+  (5, 2, 1, 2, 'Hours slept on an average night', 1, 1, 1, @now, @now),
+  (6, 2, 3, 1, 'What wakes you up?', 2, 1, 0, @now, @now),
+  (7, 3, 1, 1, 'Referred by', 1, 1, 1, @now, @now),
+  (8, 3, 3, 1, 'Reason for joining', 2, 1, 0, @now, @now),
+  (9, 4, 3, 2, 'Haemoglobin (g/dl)', 1, 1, 1, @now, @now);
+INSERT INTO Answers (AnswerId, QuestionId, OptionText, Score, SortOrder, Status, CreatedOn) VALUES
+  (1, 1, 'Good', 2, 1, 1, @now), (2, 1, 'Fair', 1, 2, 1, @now), (3, 1, 'Poor', 0, 3, 1, @now),
+  (4, 2, 'Sleep loss', 1, 1, 1, @now), (5, 2, 'Low energy', 1, 2, 1, @now), (6, 2, 'Worry', 1, 3, 1, @now),
+  (7, 3, 'Text', NULL, 1, 1, @now), (8, 4, 'Date', NULL, 1, 1, @now),
+  (9, 5, 'Under 5', 0, 1, 1, @now), (10, 5, '5 to 7', 1, 2, 1, @now), (11, 5, 'Over 7', 2, 3, 1, @now),
+  (12, 6, 'Text', NULL, 1, 1, @now),
+  (13, 7, 'Doctor', NULL, 1, 1, @now), (14, 7, 'Advert', NULL, 2, 1, @now), (15, 8, 'Text', NULL, 1, 1, @now),
+  (16, 9, 'Text', NULL, 1, 1, @now);
+INSERT INTO VisitForms (VisitId, FormId, SortOrder) VALUES (1, 1, 1), (1, 2, 2), (1, 3, 3), (2, 4, 1);
 
 INSERT INTO Sites (SiteId, Name, Code, Description, Status, TimeZoneId, TimeZoneOffset, SortOrder, CreatedOn)
 VALUES (1, 'Main site', 'MS', 'The study''s first site', 1, 'America/New_York', -5, 1, @now);

@@ -25,6 +25,9 @@ namespace Peldadex.Tests.Support
 
         public string Url { get; private set; }
 
+        /// <summary>The page a link is followed from, sent as the Referer of the next request.</summary>
+        public string Referer { get; set; }
+
         public string Get(string url)
         {
             return Send(url, null);
@@ -40,6 +43,8 @@ namespace Peldadex.Tests.Support
         {
             var request = (HttpWebRequest)WebRequest.Create(url);
             request.CookieContainer = _cookies;
+            request.Referer = Referer;
+            Referer = null;
             if (body != null)
             {
                 request.Method = "POST";

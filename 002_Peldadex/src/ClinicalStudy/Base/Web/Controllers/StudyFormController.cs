@@ -21,7 +21,6 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
             _service = service;
         }
 
-        [ValidateAntiForgeryToken]
         [Authorize(Roles = "Admin,AppUser")]
         public ActionResult Form(int apid, int fid)
         {
@@ -36,6 +35,7 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
             ViewBag.AppointmentId = apid;
             var appForm= appointment.AppointmentForms.Where(af => af.FormId == fid).FirstOrDefault();
             ViewBag.AppointmentFormId = appForm!=null?appForm.AppointmentFormId: 0;
+            ViewBag.FormAnswers = appForm != null ? appForm.FormAnswers : null;
             if (Request.UrlReferrer != null)
                 ViewBag.ReturnTo = Request.UrlReferrer.AbsoluteUri;
 
