@@ -21,7 +21,6 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
             _service = service;
         }
 
-        [ValidateAntiForgeryTokenAttribute]
         [Authorize(Roles = "Admin,AppUser")]
         public ActionResult Index()
         {
