@@ -32,7 +32,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
         public virtual ICollection<VisitModel> GetVisits(StudyStatus status)
         {
             return (from v in UnitOfWork.Visits
-                    where (StudyStatus)v.Status == status
+                    where v.Status == (int)status
                     orderby v.SortOrder
                     select v).ToList().ToVisitModelList();
         }

@@ -18,13 +18,11 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
         }
 
         [Authorize(Roles = "Admin")]
-        [ValidateAntiForgeryToken]
         public ActionResult Index()
         {
             return View();
         }
 
-        [ValidateAntiForgeryToken]
         [Authorize(Roles = "Admin")]
         [OutputCache(Duration = 30)]
         public ActionResult Visits()
@@ -34,14 +32,12 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
         }
 
         [Authorize(Roles = "Admin")]
-        [ValidateAntiForgeryToken]
         public ActionResult VisitCreate()
         {
             return View();
         }
 
         [Authorize(Roles = "Admin")]
-        [ValidateAntiForgeryToken]
         public ActionResult VisitEdit(int id)
         {
             return View(_service.GetVisit(id));
@@ -89,7 +85,6 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
             return RedirectToAction("Visits");
         }
 
-        [ValidateAntiForgeryToken]
         [OutputCache(Duration = 30)]
         [Authorize(Roles = "Admin")]
         public ActionResult MatrixMap()
@@ -98,7 +93,6 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
             return View();
         }
 
-        [ValidateAntiForgeryToken]
         [Authorize(Roles = "Admin")]
         [OutputCache(Duration = 30)]
         public ActionResult MatrixMappingMgr()
@@ -107,7 +101,6 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
         }
 
         [Authorize(Roles = "Admin")]
-        [ValidateAntiForgeryToken]
         public ActionResult VisitFormsOrder()
         {
             return View();
