@@ -26,11 +26,11 @@ cp 005_PeldadexUIFormManager/bin/Debug/net48/*.dll "$dynaform_root/bin/"
 sql() { mariadb --no-defaults -uroot --socket="$data/sock" "$@"; }
 fresh=
 if [ ! -d "$data/mysql" ]; then
-    mkdir -p "$data"; chown mysql:mysql "$data"
-    mariadb-install-db --no-defaults --user=mysql --datadir="$data" --auth-root-authentication-method=normal > "$run/mariadb-install.log"
+    mkdir -p "$data"
+    mariadb-install-db --no-defaults --user=root --datadir="$data" --auth-root-authentication-method=normal > "$run/mariadb-install.log"
     fresh=1
 fi
-mariadbd --no-defaults --user=mysql --datadir="$data" --socket="$data/sock" --pid-file="$data/pid" \
+mariadbd --no-defaults --user=root --datadir="$data" --socket="$data/sock" --pid-file="$data/pid" \
     --port="$DB_PORT" --bind-address=127.0.0.1 --skip-log-bin > "$run/mariadb.log" 2>&1 &
 echo $! > "$run/mariadb.pid"
 for _ in $(seq 60); do sql -e 'select 1' > /dev/null 2>&1 && break; sleep 0.5; done
