@@ -5,7 +5,6 @@ using System;
 using System.Data;
 using System.Data.Common;
 using System.Data.Common.CommandTrees;
-using System.Data.Metadata.Edm;
 using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
