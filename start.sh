@@ -44,12 +44,13 @@ if [ -n "$fresh" ]; then
     sql dynaform < 004_PeldadexDB/sql/dynaform.sql
 fi
 
-(cd "$study_root" && exec fastcgi-mono-server4 /socket=tcp:127.0.0.1:"$STUDY_FCGI_PORT" \
-    /applications=/:"$study_root" > "$run/fcgi-study.log" 2>&1) &
-echo $! > "$run/fcgi-study.pid"
-(cd "$dynaform_root" && exec fastcgi-mono-server4 /socket=tcp:127.0.0.1:"$DYNAFORM_FCGI_PORT" \
-    /applications=/:"$dynaform_root" > "$run/fcgi-dynaform.log" 2>&1) &
-echo $! > "$run/fcgi-dynaform.pid"
+# serve NAME ROOT PORT: a fastcgi-mono-server4 for the web root, on 127.0.0.1:PORT.
+serve() {
+    (cd "$2" && exec fastcgi-mono-server4 /socket=tcp:127.0.0.1:"$3" /applications=/:"$2" > "$run/fcgi-$1.log" 2>&1) &
+    echo $! > "$run/fcgi-$1.pid"
+}
+serve study "$study_root" "$STUDY_FCGI_PORT"
+serve dynaform "$dynaform_root" "$DYNAFORM_FCGI_PORT"
 sed -e "s|@RUN@|$run|g; s|@STUDY_ROOT@|$study_root|g; s|@STUDY_PORT@|$STUDY_PORT|g; s|@STUDY_FCGI_PORT@|$STUDY_FCGI_PORT|g; s|@DYNAFORM_ROOT@|$dynaform_root|g; s|@DYNAFORM_PORT@|$DYNAFORM_PORT|g; s|@DYNAFORM_FCGI_PORT@|$DYNAFORM_FCGI_PORT|g" \
     nginx.conf > "$run/nginx.conf"
 nginx -c "$run/nginx.conf" > "$run/nginx.log" 2>&1 &

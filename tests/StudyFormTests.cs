@@ -16,14 +16,8 @@ namespace Peldadex.Tests
 
         void OpenVisit()
         {
-            string last = "Form" + Guid.NewGuid().ToString("N").Substring(0, 6);
-            _app.Enrol(last, "1985-07-08", "2027-07-05");
-            string sid = Regex.Match(_app.Url, "sid=(\\d+)").Groups[1].Value;
-            string list = _app.Submit(_app.Get(StudyApp.Root + "/Study"), "/Study/MyAppointments", new Dictionary<string, string>
-            {
-                { "from", "2027-07-01" }, { "to", "2027-07-31" }, { "showForAll", "true" }
-            });
-            _apid = Regex.Match(list, "/Study/Visit\\?sid=" + sid + "&amp;apid=(\\d+)\">Ann " + last).Groups[1].Value;
+            string sid;
+            _app.EnrolAndListFirstAppointment("Form" + Guid.NewGuid().ToString("N").Substring(0, 6), "2027-07-05", "2027-07-01", "2027-07-31", out sid, out _apid);
             _visit = StudyApp.Root + "/Study/Visit?sid=" + sid + "&apid=" + _apid;
         }
 

@@ -17,13 +17,7 @@ namespace Peldadex.Tests
         /// <summary>Enrols a subject and finds its first appointment in the site's list.</summary>
         string EnrolAndList()
         {
-            _app.Enrol(_last, "1980-05-06", "2027-04-05");
-            _sid = Regex.Match(_app.Url, "sid=(\\d+)").Groups[1].Value;
-            string list = _app.Submit(_app.Get(StudyApp.Root + "/Study"), "/Study/MyAppointments", new Dictionary<string, string>
-            {
-                { "from", "2027-04-01" }, { "to", "2027-06-30" }, { "showForAll", "true" }
-            });
-            _apid = Regex.Match(list, "/Study/Visit\\?sid=" + _sid + "&amp;apid=(\\d+)\">Ann " + _last + "</a></td>\\s*<td>Baseline").Groups[1].Value;
+            string list = _app.EnrolAndListFirstAppointment(_last, "2027-04-05", "2027-04-01", "2027-06-30", out _sid, out _apid);
             _token = StudyApp.Token(list);
             return list;
         }

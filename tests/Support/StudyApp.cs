@@ -49,6 +49,22 @@ namespace Peldadex.Tests.Support
             return Post(Root + "/Subject/NewSubject", body);
         }
 
+        /// <summary>
+        /// Enrols a subject (as Enrol) and finds its Baseline appointment in the site's appointments
+        /// of the range; returns that list page.
+        /// </summary>
+        public string EnrolAndListFirstAppointment(string lastName, string firstVisitDate, string from, string to, out string sid, out string apid)
+        {
+            Enrol(lastName, "1980-05-06", firstVisitDate);
+            sid = Regex.Match(Url, "sid=(\\d+)").Groups[1].Value;
+            string list = Submit(Get(Root + "/Study"), "/Study/MyAppointments", new Dictionary<string, string>
+            {
+                { "from", from }, { "to", to }, { "showForAll", "true" }
+            });
+            apid = Regex.Match(list, "/Study/Visit\\?sid=" + sid + "&amp;apid=(\\d+)\">Ann " + lastName + "</a></td>\\s*<td>Baseline").Groups[1].Value;
+            return list;
+        }
+
         /// <summary>Posts a page's form back with the given fields, as its submit button does.</summary>
         public string Submit(string page, string path, IDictionary<string, string> changes)
         {
