@@ -37,8 +37,8 @@ namespace Peldadex.Tests
             string id = Regex.Match(list, code + "</td>.*?/Site/Edit/(\\d+)", RegexOptions.Singleline).Groups[1].Value;
 
             string edit = app.Get(StudyApp.Root + "/Site/Edit/" + id);
-            list = app.Submit(edit, "/Site/Edit/" + id, new Dictionary<string, string> { { "Name", "South " + code }, { "Status", "1" } });
-            Assert.Contains("<td>South " + code + "</td>", list);
+            list = app.Submit(edit, "/Site/Edit/" + id, new Dictionary<string, string> { { "Name", "South " + code }, { "Status", "3" } });
+            Assert.Contains("<td>South " + code + "</td><td>" + code + "</td><td>d</td><td>Archived</td>", list);
 
             list = app.Post(StudyApp.Root + "/Site/Delete/" + id, new Dictionary<string, string> { { "__RequestVerificationToken", StudyApp.Token(list) } });
             Assert.DoesNotContain(code, list);
@@ -58,7 +58,9 @@ namespace Peldadex.Tests
         {
             var app = StudyApp.LogOnAsAdmin();
             string login = Unique("u");
-            app.Submit(app.Get(StudyApp.Root + "/User/Create"), "/User/Create", NewUser(login));
+            var guest = NewUser(login);
+            guest["RoleId"] = "0";
+            app.Submit(app.Get(StudyApp.Root + "/User/Create"), "/User/Create", guest);
 
             string list = app.Get(StudyApp.Root + "/User?siteId=1");
             Assert.Matches("<td>" + login + "</td><td>Ann</td><td>Lee</td><td>" + login + "@example.org</td>\\s*<td>Main site</td>", list);
@@ -67,6 +69,8 @@ namespace Peldadex.Tests
             string id = Regex.Match(list, login + "</td>.*?/User/Edit/(\\d+)", RegexOptions.Singleline).Groups[1].Value;
 
             Assert.Contains("Welcome to CLIRES-3", new StudyApp().LogOn(login, "secret1"));
+            Assert.Matches("<td>Login</td><td>" + login + "</td></tr>\\s*<tr><td>E-mail</td><td>" + login + "@example.org</td>.*<td>Role</td><td>Guest</td>.*<td>Site</td><td>Main site</td>",
+                Regex.Replace(app.Get(StudyApp.Root + "/User/Details/" + id), "\\s+", " "));
 
             string edit = app.Get(StudyApp.Root + "/User/Edit/" + id);
             Assert.Equal(login + "@example.org", WebSession.Fields(edit)["Email"]);

@@ -85,12 +85,13 @@ namespace Peldadex.Tests
             Assert.NotEmpty(id);
             // The visit shows both the history drug and the current one, each once.
             string visit = Visit();
-            Assert.Contains("<td>Sertraline</td><td>50 </td>", visit);
+            Assert.Contains("<td>Sertraline</td><td>50 mg</td>", visit);
             Assert.Contains("<td>" + id + "</td><td>Fluoxetine</td><td>20 mg</td>", visit);
             Assert.Single(Regex.Matches(visit, "<td>Fluoxetine</td>").Cast<Match>());
 
-            Assert.Matches("\"SubjectDrugId\":" + id + ",.*?\"IsStopped\":true", Json("StopPrescriptionDrug", new { subjectDrugId = id, stopDate = "2027-05-01" }));
             Json("ChangePrescriptionDrugDose", new { subjectDrugId = id, dose = 40, changeDate = "2027-05-02" });
+            Assert.Contains("<td>" + id + "</td><td>Fluoxetine</td><td>40 mg</td> <td>04/05/2027 00:00:00</td><td></td><td>False</td><td>True</td><td>True</td>", Visit());
+            Assert.Matches("\"SubjectDrugId\":" + id + ",.*?\"IsStopped\":true", Json("StopPrescriptionDrug", new { subjectDrugId = id, stopDate = "2027-05-01" }));
             Assert.Contains("<td>" + id + "</td><td>Fluoxetine</td><td>40 mg</td> <td>04/05/2027 00:00:00</td><td>05/01/2027 00:00:00</td>", Visit());
 
             Json("DeleteSubjectsPrescriptionDrug", new { subjectDrugId = id });

@@ -25,16 +25,19 @@ namespace Peldadex.Tests
 
             string byName = app.Post(StudyApp.Root + "/Subject/FindSubject", new Dictionary<string, string> { { "firstName", "Ann" }, { "lastName", last } });
             Assert.Contains("\"SubjectId\":" + sid + ",", byName);
+            Assert.Contains("\"YearBorn\":1990,", byName);
             string byId = app.Post(StudyApp.Root + "/Subject/FindSubject", new Dictionary<string, string> { { "subjectId", sid } });
             Assert.Contains("\"LastName\":\"" + last + "\"", byId);
 
             var update = WebSession.Fields(summary);
             update["Gender"] = "F";
             update["Notes"] = "updated notes";
+            update["DateOfBirth"] = "1992-02-03";
             Assert.Contains("Subject Updated.", app.Post(StudyApp.Root + "/Subject/UpdateSubject", update));
             summary = app.Get(StudyApp.Root + "/Subject/Summary?sid=" + sid);
             Assert.Contains("<p>updated notes</p>", summary);
             Assert.Contains("NIMH id MS-" + sid + ",", summary);
+            Assert.Contains("\"YearBorn\":1992,", app.Post(StudyApp.Root + "/Subject/FindSubject", new Dictionary<string, string> { { "subjectId", sid } }));
         }
 
         [Fact]

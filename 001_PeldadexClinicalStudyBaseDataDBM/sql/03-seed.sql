@@ -1,14 +1,16 @@
 -- Seed data the study code assumes: the first visit and visit step 1 with its sequence, the code
 -- lists of the medication pages (Code 18 is the default dosage frequency), question and field
 -- types, the drug category, class and type rows behind Common.Constants, a form of each layout
--- (1 horizontal, 2 vertical, 45 two columns) on the first visit and one lab, one site, the roles and
--- one admin login (user admin, password Admin#2026; the hash is the membership stand-in's:
--- Base64(SHA-256(salt bytes + UTF-16 password))).
+-- (1 horizontal, 2 vertical, 45 two columns) on the first visit and one lab, one site, the roles
+-- that UtilLookup.RoleListLookup offers (Guest, AppUser, Admin) and one admin login (user admin,
+-- password Admin#2026; the hash is the membership stand-in's: Base64(SHA-256(salt bytes + UTF-16
+-- password))).
 SET @now = UTC_TIMESTAMP(3);
 SET @app = '6f1c2b9e-3c1d-4c5e-9a59-1d2a7c7e0a01';
 SET @admin = 'a6d0f1d2-8a3b-4f3e-b2a4-0c9f5e7d1b11';
 SET @adminRole = 'b1f0c3e4-5d6a-4b7c-8d9e-0f1a2b3c4d01';
 SET @userRole = 'b1f0c3e4-5d6a-4b7c-8d9e-0f1a2b3c4d02';
+SET @guestRole = 'b1f0c3e4-5d6a-4b7c-8d9e-0f1a2b3c4d03';
 
 INSERT INTO Arms (ArmId, Code, Name) VALUES (1, 'A', 'Arm A');
 INSERT INTO VisitTypes (VisitTypeId, Name, Code, Description, DayFrom, DayTo, SortOrder, Status, CreatedOn)
@@ -79,7 +81,7 @@ INSERT INTO Sites (SiteId, Name, Code, Description, Status, TimeZoneId, TimeZone
 VALUES (1, 'Main site', 'MS', 'The study''s first site', 1, 'America/New_York', -5, 1, @now);
 
 INSERT INTO aspnet_Roles (ApplicationId, RoleId, RoleName, LoweredRoleName) VALUES
-  (@app, @adminRole, 'Admin', 'admin'), (@app, @userRole, 'AppUser', 'appuser');
+  (@app, @adminRole, 'Admin', 'admin'), (@app, @userRole, 'AppUser', 'appuser'), (@app, @guestRole, 'Guest', 'guest');
 INSERT INTO aspnet_Users (ApplicationId, UserId, UserName, LoweredUserName, IsAnonymous, LastActivityDate)
 VALUES (@app, @admin, 'admin', 'admin', 0, @now);
 INSERT INTO aspnet_Membership (ApplicationId, UserId, Password, PasswordFormat, PasswordSalt, Email, LoweredEmail, IsApproved,

@@ -128,14 +128,15 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
 
         public virtual ICollection<SubjectDrugModel> EditSubjectsDrug(SubjectDrugModel subjectDrug)
         {
-            // Only UpdatedOn, Dosage and IsCurrent are copied onto the stored record; every other
-            // field of the model is ignored.
+            // Only UpdatedOn, Dosage, IsCurrent and IsChanged are copied onto the stored record;
+            // every other field of the model is ignored.
             var subjDrug = UnitOfWork.SubjectDrugs.Where(sd => sd.SubjectDrugId == subjectDrug.SubjectDrugId).FirstOrDefault();
             if (subjDrug != null)
             {
                 subjDrug.UpdatedOn = subjectDrug.UpdatedOn;
                 subjDrug.Dosage = subjectDrug.Dosage;
                 subjDrug.IsCurrent = subjectDrug.IsCurrent;
+                subjDrug.IsChanged = subjectDrug.IsChanged;
             }
 
             UnitOfWork.Commit();

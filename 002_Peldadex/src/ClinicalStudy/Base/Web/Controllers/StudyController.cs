@@ -162,6 +162,7 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
                 Comments = comments,
                 CreatedOn = DateTime.UtcNow,
                 Dosage = dose,
+                DosageType = doseUnit,
                 DosageFrequencyId = 18,
                 DrugId = drugNameId,
                 DurationUsed = durationUsedWeeks,

@@ -278,6 +278,7 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
         {
             try
             {
+                subject.YearBorn = DateTime.Parse(subject.DateOfBirth).Year;
                 _service.UpdateSubject(subject);
                 return "<h4 class='blueText'>Subject Updated.</h4>";
             }

@@ -84,7 +84,8 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
 
         public ActionResult Details(int id)
         {
-            return View();
+            var userModel = _service.GetUser(id);
+            return View(userModel);
         }
 
         public ActionResult Edit(int id)
