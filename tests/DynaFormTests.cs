@@ -35,11 +35,11 @@ namespace Peldadex.Tests
             for (int q = 1; q <= 5; q++) f["formCreator$ddlAnswerType" + q] = "1";
             f["formCreator$txtQuestion1"] = "How do you feel?";
             f["formCreator$txtAnswer1_1"] = "Good"; f["formCreator$txtAnswerValue1_1"] = "3";
-            f["formCreator$txtAnswer1_2"] = "Bad"; f["formCreator$txtAnswerValue1_2"] = "1";
+            f["formCreator$txtAnswer1_2"] = "Bad & worse"; f["formCreator$txtAnswerValue1_2"] = "1";
             f["formCreator$txtAnswer2_1"] = "Orphan answer"; f["formCreator$txtAnswerValue2_1"] = "9";
             f["formCreator$txtQuestion3"] = "What helps?"; f["formCreator$ddlAnswerType3"] = "2";
             f["formCreator$txtAnswer3_1"] = "Sleep"; f["formCreator$txtAnswerValue3_1"] = "2";
-            f["formCreator$txtAnswer3_2"] = "Food"; f["formCreator$txtAnswerValue3_2"] = "5";
+            f["formCreator$txtAnswer3_2"] = "Fish & chips"; f["formCreator$txtAnswerValue3_2"] = "5";
             f["formCreator$txtQuestion4"] = "Anything else?"; f["formCreator$ddlAnswerType4"] = "3";
             f["formCreator$btnSaveForm"] = "Save";
             Match saved = Regex.Match(web.Post(Page, f), "saved with id (\\d+)");
@@ -75,6 +75,9 @@ namespace Peldadex.Tests
 
             string page = Pick(web, id);
             Assert.Contains("How do you feel?", page);
+            // Answer texts are shown as text.
+            Assert.Contains(">Bad &amp; worse</label>", page);
+            Assert.Contains(">Fish &amp; chips</label>", page);
             // Horizontal: both answers of the radio question stand in one table row.
             Assert.Matches("<tr>\\s*<td><input[^>]*formViewer\\$\\d+[^>]*value=\"3\"[^>]*/>.*?</td>\\s*<td><input[^>]*value=\"1\"", page);
 

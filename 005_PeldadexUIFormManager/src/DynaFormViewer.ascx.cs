@@ -276,7 +276,7 @@ namespace Peldadex.UI.FormManager
                     return new LiteralControl("<div>Form template not found</div>");
             }
             phRoot.Controls.Add(new LiteralControl(@"
-                <div style'align:center;'>
+                <div style='text-align:center;'>
                 "));
             Button cmd = new Button();
             cmd.ID = "btnSubmit";

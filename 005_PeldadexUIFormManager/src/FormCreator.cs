@@ -15,6 +15,7 @@ namespace Peldadex.UI.FormManager
         ScriptManager scriptManager;
         bool _error = false;
         private string _PoweredBy = null;
+        private readonly FormCreatorBodyBuilder _bodyBuilder = new FormCreatorBodyBuilder();
         
         #region Properties
         [WebDescription("Web Part Supported by:")]
@@ -55,10 +56,9 @@ namespace Peldadex.UI.FormManager
                 {
                     base.CreateChildControls();
                     
-                    // These are static, so the values are shared by every FormCreator instance on
-                    // the server.
-                    FormCreatorBodyBuilder.ParentURL = Page.Request.Url.AbsoluteUri;
-                    FormCreatorBodyBuilder.ParentPage = Page;
+                    // The builder is this part's own, so the values belong to this request.
+                    _bodyBuilder.ParentURL = Page.Request.Url.AbsoluteUri;
+                    _bodyBuilder.ParentPage = Page;
 
                     // The script manager must exist before the UpdatePanel is added, or partial
                     // rendering cannot work.
@@ -85,10 +85,9 @@ namespace Peldadex.UI.FormManager
 
                     Controls.Add(update);
 
-                    // The div opened here is closed by the next literal, together with the outer
-                    // scrolling div left open earlier only if both closing tags are counted.
+                    // The next literal closes the div opened here and the outer scrolling div.
                     Controls.Add(new LiteralControl(string.Format("<br/><div>Powerd by: {0}", PoweredBy)));
-                    Controls.Add(new LiteralControl("</div>"));
+                    Controls.Add(new LiteralControl("</div></div>"));
                 }
                 catch (Exception ex)
                 {
@@ -132,7 +131,7 @@ namespace Peldadex.UI.FormManager
 
         private void BuildWebPartBody()
         {
-            FormCreatorBodyBuilder fBuilder = new FormCreatorBodyBuilder();
+            FormCreatorBodyBuilder fBuilder = _bodyBuilder;
             List<Control> controls = fBuilder.GetFormControlsCollection(this.Page.IsPostBack);
             foreach (Control item in controls)
             {
@@ -143,7 +142,7 @@ namespace Peldadex.UI.FormManager
 
         private List<Control> GetControls()
         {
-            FormCreatorBodyBuilder fBuilder = new FormCreatorBodyBuilder();
+            FormCreatorBodyBuilder fBuilder = _bodyBuilder;
             List<Control> controls = fBuilder.GetFormControlsCollection(this.Page.IsPostBack);
             return controls;
         }       

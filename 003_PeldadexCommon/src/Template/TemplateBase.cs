@@ -1,3 +1,4 @@
+using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using Peldadex.Common.Entities;
@@ -58,11 +59,11 @@ namespace Peldadex.Common.Template
 
             foreach (Answer a in list)
             {
-                chklst.Items.Add(new ListItem(a.AnswerText, a.Value));
+                chklst.Items.Add(new ListItem(HttpUtility.HtmlEncode(a.AnswerText), a.Value));
                 HiddenField hidden = new HiddenField();
-                // The hidden field ID joins the prefix, answer ID and raw answer text with '|', so
-                // the text must be valid in a control ID.
-                hidden.ID = string.Format("{0}|{1}|{2}", HIDDEN_CH, a.ID, a.AnswerText);
+                // The hidden field ID joins the prefix, answer ID and answer text with '|'; the text
+                // is encoded, as the ID is written into the page as it is.
+                hidden.ID = string.Format("{0}|{1}|{2}", HIDDEN_CH, a.ID, HttpUtility.HtmlEncode(a.AnswerText));
                 hidden.Value = a.Value;                
                 ph.Controls.Add(hidden);
             }
@@ -90,7 +91,7 @@ namespace Peldadex.Common.Template
             rblst.ID = list[0].QuestionId.ToString();
             foreach (Answer a in list)
             {
-                rblst.Items.Add(new ListItem(a.AnswerText, a.Value));
+                rblst.Items.Add(new ListItem(HttpUtility.HtmlEncode(a.AnswerText), a.Value));
             }
             ph.Controls.Add(rblst);
             ph.Controls.Add(new LiteralControl("</table>"));

@@ -179,7 +179,17 @@ namespace Peldadex.DB.Util {
 
             cmd.CommandType = CommandType.StoredProcedure;
 
-            ret = cmd.ExecuteReader(CommandBehavior.CloseConnection);
+            try
+            {
+                ret = cmd.ExecuteReader(CommandBehavior.CloseConnection);
+            }
+            catch
+            {
+                // No reader owns the connection yet, so it is closed here.
+                cmd.Dispose();
+                conn.Dispose();
+                throw;
+            }
 
             return ret;
         

@@ -16,8 +16,8 @@ namespace Peldadex.UI.FormManager.Support
         private const int QuestionCount = 5;
         private const int AnswerCount = 5;
 
-        public static string ParentURL { get; set; }
-        public static Page ParentPage { get; set; }
+        public string ParentURL { get; set; }
+        public Page ParentPage { get; set; }
 
         private TextBox _name, _title, _description, _directions;
         private DropDownList _template;
