@@ -42,6 +42,14 @@ namespace Peldadex.Tests
 
             list = app.Post(StudyApp.Root + "/Site/Delete/" + id, new Dictionary<string, string> { { "__RequestVerificationToken", StudyApp.Token(list) } });
             Assert.DoesNotContain(code, list);
+
+            // Saving the edit of a site deleted meanwhile shows why, with the input kept.
+            string failed = app.Submit(edit, "/Site/Edit/" + id, new Dictionary<string, string> { { "Name", "West " + code } });
+            Assert.Contains("The site could not be saved: ", failed);
+            Assert.Equal("West " + code, WebSession.Fields(failed)["Name"]);
+            // A site that still has users is not deleted, and the page says why.
+            Assert.Contains("The site could not be deleted: Cannot delete or update a parent row",
+                app.Post(StudyApp.Root + "/Site/Delete/1", new Dictionary<string, string> { { "__RequestVerificationToken", StudyApp.Token(list) } }));
         }
 
         static Dictionary<string, string> NewUser(string login)
@@ -62,13 +70,21 @@ namespace Peldadex.Tests
             guest["RoleId"] = "0";
             app.Submit(app.Get(StudyApp.Root + "/User/Create"), "/User/Create", guest);
 
+            // Creating a user leaves the admin signed in as the admin.
+            Assert.Contains("<h2>Admin</h2>", app.Get(StudyApp.Root + "/Admin"));
+
             string list = app.Get(StudyApp.Root + "/User?siteId=1");
             Assert.Matches("<td>" + login + "</td><td>Ann</td><td>Lee</td><td>" + login + "@example.org</td>\\s*<td>Main site</td>", list);
             Assert.Contains("(filtered;", list);
+            // The filter is this session's own: another admin's list is not filtered.
+            Assert.DoesNotContain("(filtered;", StudyApp.LogOnAsAdmin().Get(StudyApp.Root + "/User"));
             Assert.DoesNotContain("(filtered;", app.Get(StudyApp.Root + "/User?siteId=-1"));
             string id = Regex.Match(list, login + "</td>.*?/User/Edit/(\\d+)", RegexOptions.Singleline).Groups[1].Value;
 
-            Assert.Contains("Welcome to CLIRES-3", new StudyApp().LogOn(login, "secret1"));
+            var guestSession = new StudyApp();
+            Assert.Contains("Welcome to CLIRES-3", guestSession.LogOn(login, "secret1"));
+            // Only an admin manages users: the guest is sent to the log-on page.
+            Assert.Contains("<h2>Log on</h2>", guestSession.Get(StudyApp.Root + "/User/Create"));
             Assert.Matches("<td>Login</td><td>" + login + "</td></tr>\\s*<tr><td>E-mail</td><td>" + login + "@example.org</td>.*<td>Role</td><td>Guest</td>.*<td>Site</td><td>Main site</td>",
                 Regex.Replace(app.Get(StudyApp.Root + "/User/Details/" + id), "\\s+", " "));
 
@@ -83,6 +99,8 @@ namespace Peldadex.Tests
             list = app.Post(StudyApp.Root + "/User/Delete/" + id, new Dictionary<string, string> { { "__RequestVerificationToken", StudyApp.Token(list) } });
             Assert.DoesNotContain("<td>" + login + "</td>", list);
             Assert.Contains("The user name or password provided is incorrect.", new StudyApp().LogOn(login, "secret1"));
+            // Deleting it again (a second click) leaves the list as it is.
+            Assert.Contains("<h2>Users</h2>", app.Post(StudyApp.Root + "/User/Delete/" + id, new Dictionary<string, string> { { "__RequestVerificationToken", StudyApp.Token(list) } }));
         }
 
         [Fact]
@@ -100,6 +118,10 @@ namespace Peldadex.Tests
             string again = app.Submit(form, "/User/Create", otherConfirmation);
             Assert.Contains("Invalid Confirm Password", again);
             Assert.Contains("/User/Create", app.Url);
+
+            var noSite = NewUser(Unique("u"));
+            noSite["SiteId"] = "-1";
+            Assert.Contains("Cannot add or update a child row", app.Submit(form, "/User/Create", noSite));
         }
     }
 }

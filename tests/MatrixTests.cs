@@ -64,6 +64,8 @@ namespace Peldadex.Tests
 
             _app.Post(StudyApp.Root + "/Matrix/VisitDelete/" + id, new Dictionary<string, string> { { "__RequestVerificationToken", _token } });
             Assert.DoesNotContain(code, Visits());
+            // Saving the edit of the deleted visit says that it failed.
+            Assert.Contains("The visit could not be saved: ", _app.Submit(edit, "/Matrix/VisitEdit/" + id, new Dictionary<string, string> { { "Description", "late" } }));
         }
 
         [Fact]
@@ -76,6 +78,9 @@ namespace Peldadex.Tests
             Assert.Equal("<b>X</b>", moodRow[visits.IndexOf("Baseline")]);
             Assert.Equal("&nbsp;", moodRow[visits.IndexOf("Week 4")]);
             Assert.Contains("<tr valign='top'><th>Blood panel</th>", map);
+            // The map's div is closed where it ends.
+            Assert.Contains("</table></div>", map);
+            Assert.Equal(Regex.Matches(map, "<div").Count, Regex.Matches(map, "</div>").Count);
         }
 
         [Fact]

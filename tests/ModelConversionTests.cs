@@ -56,6 +56,15 @@ namespace Peldadex.Tests
             Assert.Equal(new DateTime(2021, 3, 4), stored.CreatedOn);
             Assert.Equal("Cy", storedUser.FirstName);
             Assert.Same(stored, storedUser.Site);
+
+            var storedDay = new Day { Of = DayOfWeek.Sunday };
+            Util.CopyFromModel(new Day { Of = DayOfWeek.Friday }, ref storedDay);
+            Assert.Equal(DayOfWeek.Friday, storedDay.Of);
+        }
+
+        class Day
+        {
+            public DayOfWeek Of { get; set; }
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
+using Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services;
 using Peldadex.Tests.Support;
 using Xunit;
 
@@ -70,6 +71,12 @@ namespace Peldadex.Tests
             Assert.Contains("\"AppUserId\":1,\"SiteId\":0,\"RoleId\":null,\"FirstName\":\"Study\",\"LastName\":\"Admin\"", Json("GetSiteAppUsers", new Dictionary<string, string>()));
             string visits = Json("LoadAvailableVisitsForSubject", new Dictionary<string, string> { { "subjectId", _sid } });
             Assert.Equal(new[] { "Baseline", "Week 4", "Week 8" }, Regex.Matches(visits, "\"Name\":\"([^\"]*)\"").Cast<Match>().Select(m => m.Groups[1].Value));
+
+            // Mapping the subject anew unlinks its old visits; the visits themselves stay.
+            new SubjectService().MapAvailableSubjectVisits(int.Parse(_sid), new[] { 1 });
+            visits = Json("LoadAvailableVisitsForSubject", new Dictionary<string, string> { { "subjectId", _sid } });
+            Assert.Equal(new[] { "Baseline" }, Regex.Matches(visits, "\"Name\":\"([^\"]*)\"").Cast<Match>().Select(m => m.Groups[1].Value));
+            Assert.Equal(2L, StudyApp.Sql("select count(*) from Visits where Name in ('Week 4', @p)", "Week 8"));
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
+using Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services;
 using Peldadex.Tests.Support;
 using Xunit;
 
@@ -42,6 +43,32 @@ namespace Peldadex.Tests
             Assert.NotEmpty(_apid);
             Assert.Contains(">Ann " + _last + "</a></td> <td>Baseline</td><td>04/05/2027 ", list);
             Assert.Contains(">Ann " + _last + "</a></td> <td>Week 4</td><td>05/03/2027 ", list);
+
+            // Another user of the site, asking for their own appointments only, gets none of the admin's.
+            string login = "own" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            _app.CreateUser(login, "1", "1");
+            var own = new StudyApp();
+            own.LogOn(login, "secret1");
+            string mine = own.Submit(own.Get(StudyApp.Root + "/Study"), "/Study/MyAppointments", new Dictionary<string, string>
+            {
+                { "from", "2027-04-01" }, { "to", "2027-06-30" }, { "showForAll", "false" }
+            });
+            Assert.Contains("<h2>Appointments</h2>", mine);
+            Assert.DoesNotContain(_last, mine);
+
+            // The range is of the site's days: 02:00 UTC on 6 April is 22:00 on 5 April in New York.
+            _app.Post(StudyApp.Root + "/Scheduler/CreateAppointment", new Dictionary<string, string>
+            {
+                { "__RequestVerificationToken", _token }, { "title", "Late" }, { "start", "Tue, 06 Apr 2027 02:00:00 UTC" }, { "end", "Tue, 06 Apr 2027 03:00:00 UTC" },
+                { "allDay", "false" }, { "description", "d" }, { "subject", _sid }, { "appUser", "1" }, { "visit", "2" }
+            });
+            Func<string, string> from = day => Regex.Replace(_app.Submit(_app.Get(StudyApp.Root + "/Study"), "/Study/MyAppointments", new Dictionary<string, string>
+            {
+                { "from", day }, { "to", "2027-06-30" }, { "showForAll", "true" }
+            }), "\\s+", " ");
+            string late = ">Ann " + _last + "</a></td> <td>Week 4</td><td>04/05/2027 22:00";
+            Assert.Contains(late, from("2027-04-05"));
+            Assert.DoesNotContain(late, from("2027-04-06"));
         }
 
         [Fact]
@@ -62,6 +89,10 @@ namespace Peldadex.Tests
             Assert.Contains("\"DrugClassId\":2,\"DrugCategoryId\":1,\"Name\":\"Antidepressants\"", Json("GetPrescriptionDrugClass", new { categoryId = 1 }));
             Assert.Contains("\"DrugId\":1,\"DrugClassId\":2,\"DrugTypeId\":1,\"Name\":\"Sertraline\"", Json("GetPrescriptionDrugNames", new { classId = 2 }));
             Assert.Contains("\"Name\":\"Ibuprofen\"", Json("FindDrugName", new { name = "Ibu" }));
+            // Pages are counted in pages: the second page of two drugs a page is past the class's two.
+            int total = 0;
+            Assert.Empty(new MedicationService().GetDrugsByClass(2, ref total, 1, 2));
+            Assert.Equal(2, total);
         }
 
         [Fact]
@@ -128,6 +159,11 @@ namespace Peldadex.Tests
             });
             string id = Regex.Match(added, "\"RecreationalDrugOrSubstanceId\":(\\d+),\"Name\":\"Beer\"").Groups[1].Value;
             Assert.Contains("<td>Alcohol</td><td>Beer</td><td>2 cans</td><td>weekly</td>", Visit());
+            var medication = new MedicationService();
+            var substance = medication.GetSubstances(int.Parse(_sid)).Single();
+            substance.Dose = "3";
+            medication.EditSubstance(substance);
+            Assert.Contains("<td>Alcohol</td><td>Beer</td><td>3 cans</td><td>weekly</td>", Visit());
             Json("DeleteSubjectsSubstance", new { substanceId = id });
             Assert.DoesNotContain("<td>Beer</td>", Visit());
         }

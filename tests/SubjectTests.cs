@@ -29,6 +29,14 @@ namespace Peldadex.Tests
             string byId = app.Post(StudyApp.Root + "/Subject/FindSubject", new Dictionary<string, string> { { "subjectId", sid } });
             Assert.Contains("\"LastName\":\"" + last + "\"", byId);
 
+            // An app user of another site does not get the subject's summary.
+            string site = Convert.ToString(StudyApp.Sql("insert into Sites (Name, Code, Status, TimeZoneId, TimeZoneOffset, SortOrder, CreatedOn) values (@p, @p, 1, 'America/New_York', -5, 9, now()); select last_insert_id()", "Far" + last));
+            string login = "far" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            app.CreateUser(login, "1", site);
+            var far = new StudyApp();
+            far.LogOn(login, "secret1");
+            Assert.DoesNotContain(last, far.Get(StudyApp.Root + "/Subject/Summary?sid=" + sid));
+
             var update = WebSession.Fields(summary);
             update["Gender"] = "F";
             update["Notes"] = "updated notes";
@@ -77,7 +85,7 @@ namespace Peldadex.Tests
             string last = "NoDob" + Guid.NewGuid().ToString("N").Substring(0, 6);
             string page = app.Enrol(last, "", "2027-01-05");
             Assert.Contains("<h2>New subject</h2>", page);
-            Assert.Contains("The subject could not be created", page);
+            Assert.Matches("The subject could not be created: \\w", page);
             Assert.Equal("[]", app.Post(StudyApp.Root + "/Subject/FindSubject", new Dictionary<string, string> { { "firstName", "Ann" }, { "lastName", last } }));
         }
     }

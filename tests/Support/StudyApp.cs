@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System;
 using System.Text.RegularExpressions;
+using MySqlConnector;
 
 namespace Peldadex.Tests.Support
 {
@@ -63,6 +64,28 @@ namespace Peldadex.Tests.Support
             });
             apid = Regex.Match(list, "/Study/Visit\\?sid=" + sid + "&amp;apid=(\\d+)\">Ann " + lastName + "</a></td>\\s*<td>Baseline").Groups[1].Value;
             return list;
+        }
+
+        /// <summary>Creates a user of the role and site (password secret1) on the user form.</summary>
+        public string CreateUser(string login, string roleId, string siteId)
+        {
+            return Submit(Get(Root + "/User/Create"), "/User/Create", new Dictionary<string, string>
+            {
+                { "UserName", login }, { "Password", "secret1" }, { "ConfirmPassword", "secret1" }, { "Email", login + "@example.org" },
+                { "FirstName", "Ann" }, { "LastName", "Lee" }, { "RoleId", roleId }, { "SiteId", siteId }, { "Status", "1" }
+            });
+        }
+
+        /// <summary>Runs SQL on the study database with @p bound to the value; returns the first value.</summary>
+        public static object Sql(string sql, string p)
+        {
+            using (var conn = new MySqlConnection("Server=127.0.0.1;Port=" + Port("DB_PORT") + ";Database=clinicalstudy;User ID=peldadex;Password=peldadex"))
+            {
+                conn.Open();
+                var cmd = new MySqlCommand(sql, conn);
+                cmd.Parameters.AddWithValue("@p", p);
+                return cmd.ExecuteScalar();
+            }
         }
 
         /// <summary>Posts a page's form back with the given fields, as its submit button does.</summary>

@@ -5,8 +5,8 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Common
   public static class Util
   {
     /// <summary>
-    /// Copies public properties whose names match onto the target; value types, strings, DateTime
-    /// and RelatedEnd-derived values are copied and other references are skipped.
+    /// Copies public properties whose names match onto the target; value types (enums included),
+    /// strings, DateTime and RelatedEnd-derived values are copied and other references are skipped.
     /// </summary>
     public static void CopyFromModel<T, TF>(T model, ref TF copyTo) where T : class
     {
@@ -34,7 +34,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Common
               continue;
             }
             var type = value.GetType().BaseType.Name; 
-            if (type.Equals("ValueType") || value.GetType().Name.Equals("String") || value.GetType().Name.Equals("DateTime") || type.Equals("RelatedEnd") )
+            if (type.Equals("ValueType") || type.Equals("Enum") || value.GetType().Name.Equals("String") || value.GetType().Name.Equals("DateTime") || type.Equals("RelatedEnd") )
             {
               destinationProperty.SetValue(copyTo, value, null);
             }

@@ -4,15 +4,14 @@ using Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services;
 namespace Peldadex.ClinicalStudy.Base.Modules.Lookups
 {
     /// <summary>
-    /// Gives every lookup one static unit of work, shared by all requests for the life of the
-    /// process.
+    /// Gives every lookup read a unit of work of its own, so no two requests share one and no
+    /// entity is kept past the read.
     /// </summary>
     public abstract class LookupBase
     {
-        private static readonly FormBuilderService FormService = new FormBuilderService();
         internal static IUnitOfWork UnitOfWork
         {
-            get { return FormService.UnitOfWork; }
+            get { return new FormBuilderService().UnitOfWork; }
         }
     }
 }

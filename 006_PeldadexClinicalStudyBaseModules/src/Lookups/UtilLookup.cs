@@ -110,11 +110,12 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Lookups
 
         /// <summary>
         /// Looks up the text by comparing against the id's decimal string, so 10 matches "10"; an
-        /// id not in the list makes FirstOrDefault return null, and reading Text then throws.
+        /// id not in the list gives null.
         /// </summary>
         public static string GetStatus(int id)
         {
-            var statusText = StatusListLookup.Where(status => status.Value == id.ToString()).FirstOrDefault().Text;
+            var status = StatusListLookup.Where(s => s.Value == id.ToString()).FirstOrDefault();
+            var statusText = status == null ? null : status.Text;
 
             return statusText;
         }

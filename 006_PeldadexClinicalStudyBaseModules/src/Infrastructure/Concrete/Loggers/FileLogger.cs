@@ -13,6 +13,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Loggers
     {
         private const string Dir = @"C:\temp";
         private const string LogFile = @"C:\temp\ClinicalStudy.log";
+        private static readonly object WriteLock = new object();
 
         public void LogException(Exception ex, string source)
         {
@@ -39,6 +40,9 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Loggers
             // Echoed to the debug output first, so the text is still visible when the file write
             // below fails.
             Debug.WriteLine(text);
+            // One write at a time, so the exists check and the create or append of two threads
+            // cannot interleave.
+            lock (WriteLock)
             try
             {
                 // Determine whether the directory exists.

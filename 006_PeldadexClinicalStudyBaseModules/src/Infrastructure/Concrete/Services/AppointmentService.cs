@@ -81,10 +81,11 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
 
         public virtual ICollection<AppointmentModel> FindAppointmentsForDates(DateTime from, DateTime to, int siteId, int appUserId, bool showForAll = false)
         {
-            // Both bounds are converted to UTC to match stored StartTime values. A Local input of
-            // 09:00 at UTC+2 becomes 07:00 UTC; a value already UTC is left as is.
-            var utcFrom = from.ToUniversalTime();
-            var utcTo = to.ToUniversalTime();
+            // Both bounds are wall-clock times of the user's site and are converted to UTC to match
+            // stored StartTime values: 09:00 in New York (UTC-5) becomes 14:00 UTC.
+            var siteZone = _userService.GetUserTimeZoneInfo(appUserId);
+            var utcFrom = TimeZoneInfo.ConvertTimeToUtc(DateTime.SpecifyKind(from, DateTimeKind.Unspecified), siteZone);
+            var utcTo = TimeZoneInfo.ConvertTimeToUtc(DateTime.SpecifyKind(to, DateTimeKind.Unspecified), siteZone);
 
             // The range is half-open: an appointment starting exactly at "to" is excluded, so
             // back-to-back ranges never return it twice.

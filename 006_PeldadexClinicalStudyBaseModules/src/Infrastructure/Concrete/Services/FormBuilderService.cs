@@ -143,8 +143,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
                     DeleteQuestion(questionId);
                 }
             }
-            // This line runs even when the form is null, because it sits outside the null check.
-            UnitOfWork.Forms.DeleteObject(form);
+            if (form != null) UnitOfWork.Forms.DeleteObject(form);
             UnitOfWork.Commit();
         }
 
@@ -166,9 +165,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
                     DeleteAnswer(answerId);
                 }
             }
-            // This line runs even when the question is null, because it sits outside the null
-            // check.
-            UnitOfWork.Questions.DeleteObject(question);
+            if (question != null) UnitOfWork.Questions.DeleteObject(question);
             UnitOfWork.Commit();
         }
 
@@ -179,7 +176,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
         public virtual void DeleteAnswer(int answerId)
         {
             var answer = UnitOfWork.Answers.Where(a => a.AnswerId == answerId).SingleOrDefault();
-            UnitOfWork.Answers.DeleteObject(answer);
+            if (answer != null) UnitOfWork.Answers.DeleteObject(answer);
             UnitOfWork.Commit();
         }
 
@@ -251,9 +248,12 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
         {
             UnitOfWork.LazyLoadingOn = !fullGraph;
             var result = (fullGraph) ? UnitOfWork.Forms.Where(form => form.FormId == formId).Include("Questions").FirstOrDefault() : UnitOfWork.Forms.Where(form => form.FormId == formId).FirstOrDefault();
-            // When no form matches, this returns an empty model and skips the reset below, so lazy
-            // loading stays off for later calls whenever fullGraph was true.
-            if (result == null) return new StudyFormModel();
+            // When no form matches, this returns an empty model, with lazy loading back on as well.
+            if (result == null)
+            {
+                UnitOfWork.LazyLoadingOn = true;
+                return new StudyFormModel();
+            }
             UnitOfWork.LazyLoadingOn = true;
             return result.ToFormModel();
         }

@@ -239,8 +239,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
                 html.Append("</tr>");
             }
 
-            // The opening div is never closed in the returned string.
-            html.Append("</table>");
+            html.Append("</table></div>");
 
             return html.ToString();
         }

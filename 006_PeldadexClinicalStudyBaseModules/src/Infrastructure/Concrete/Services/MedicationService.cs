@@ -153,7 +153,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
         public virtual void EditSubstance(RecreationalDrugOrSubstanceModel substance)
         {
             var substanceToEdit = UnitOfWork.RecreationalDrugOrSubstances.Where(s => s.RecreationalDrugOrSubstanceId == substance.RecreationalDrugOrSubstanceId).SingleOrDefault();
-            substanceToEdit = substance.ToSubstance();
+            Util.CopyFromModel(substance, ref substanceToEdit);
             UnitOfWork.Commit();
         }
 
@@ -214,11 +214,10 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
             // many pages there are.
             totalCoutn = UnitOfWork.Drugs.Where(dc => dc.DrugClassId == classId).Count();
 
-            // Skip takes pageIndex as a row count, not a page number: pageIndex 2 with pageSize 20
-            // skips two rows and returns rows 3 to 22.
+            // pageIndex is a page number from 0: pageIndex 2 with pageSize 20 returns rows 41 to 60.
             return UnitOfWork.Drugs.Where(dc => dc.DrugClassId == classId)
                 .OrderBy(dr => dr.SortOrder)
-                .Skip(pageIndex).Take(pageSize)
+                .Skip(pageIndex * pageSize).Take(pageSize)
                 .ToList().ToDrugModelList();
         }
 

@@ -269,7 +269,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
         /// </summary>
         public virtual VisitModel GetFirstVisit()
         {
-            var visit = UnitOfWork.Visits.Where(v => v.DayFrom == 0 && v.DayTo == 0 && v.ArmId == 1 && v.Status == 1).OrderBy(v => v.SortOrder).OrderBy(v => v.VisitId).First();
+            var visit = UnitOfWork.Visits.Where(v => v.DayFrom == 0 && v.DayTo == 0 && v.ArmId == 1 && v.Status == 1).OrderBy(v => v.SortOrder).ThenBy(v => v.VisitId).First();
             return visit.ToVisitModel();
         }
 

@@ -283,11 +283,12 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
 
         public void ClearSubjectAvailableVisitMap(int subjetId)
         {
-            var vises = UnitOfWork.Visits.Where(v => v.Subjects.Any(s => s.SubjectId == subjetId));
+            var vises = UnitOfWork.Visits.Where(v => v.Subjects.Any(s => s.SubjectId == subjetId)).ToList();
 
+            // Only the subject's links to the visits go; the visits themselves are shared.
             foreach (var v in vises)
             {
-                UnitOfWork.Visits.DeleteObject(v);
+                v.Subjects.Remove(v.Subjects.First(s => s.SubjectId == subjetId));
             }
             UnitOfWork.Commit();
 

@@ -74,12 +74,12 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
 
       if (user != null)
       {
-        // Role link, membership row and users row are removed before the AppUser so the login
+        // Role links, membership row and users row are removed before the AppUser so the login
         // leaves no orphaned rows; all of it is saved by the single Commit below.
         // The users row is found first: deleting the membership row clears user.UserId.
         var aspNetUsers = UnitOfWork.AspNetUsers.Where(nu => nu.UserId == user.UserId).FirstOrDefault();
-        var appUsersInRole = UnitOfWork.AspNetUsersInRoles.Where(uir => uir.UserId == user.UserId).FirstOrDefault();
-        if (appUsersInRole != null) UnitOfWork.AspNetUsersInRoles.DeleteObject(appUsersInRole);
+        foreach (var appUsersInRole in UnitOfWork.AspNetUsersInRoles.Where(uir => uir.UserId == user.UserId).ToList())
+          UnitOfWork.AspNetUsersInRoles.DeleteObject(appUsersInRole);
 
         var appMembership = UnitOfWork.AspNetMembership.Where(mem => mem.UserId == user.UserId).FirstOrDefault();
         if (appMembership != null) UnitOfWork.AspNetMembership.DeleteObject(appMembership);
@@ -87,7 +87,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
         if (aspNetUsers != null) UnitOfWork.AspNetUsers.DeleteObject(aspNetUsers);
       }
 
-      UnitOfWork.AppUsers.DeleteObject(user);
+      if (user != null) UnitOfWork.AppUsers.DeleteObject(user);
       UnitOfWork.Commit();
     }
 
@@ -155,7 +155,9 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
 
     public virtual AppUserModel GetUser(int appUserId)
     {
-      var model = UnitOfWork.AppUsers.Where(au => au.AppUserId == appUserId).FirstOrDefault().ToAppUserModel();
+      var stored = UnitOfWork.AppUsers.Where(au => au.AppUserId == appUserId).FirstOrDefault();
+      if (stored == null) return null;
+      var model = stored.ToAppUserModel();
       
       // UserName, Email and Password live in the membership tables, not on AppUser, so they are
       // filled in from there when those rows exist.
@@ -178,7 +180,9 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
 
     public virtual AppUserModel GetUser(Guid appUserGuid)
     {
-      var model = UnitOfWork.AppUsers.Where(au => au.UserId == appUserGuid).FirstOrDefault().ToAppUserModel();
+      var stored = UnitOfWork.AppUsers.Where(au => au.UserId == appUserGuid).FirstOrDefault();
+      if (stored == null) return null;
+      var model = stored.ToAppUserModel();
 
       var appMembershipModel = UnitOfWork.AspNetMembership.Where(mem => mem.UserId == model.UserId).FirstOrDefault();
       var appUser = UnitOfWork.AspNetUsers.Where(u => u.UserId == model.UserId).FirstOrDefault();
@@ -214,7 +218,9 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
                              Membership.MinRequiredNonAlphanumericCharacters)
                          : appUserModel.Password;
 
-        MembershipService.CreateUser(appUserModel.UserName, password, appUserModel.Email);
+        var createStatus = MembershipService.CreateUser(appUserModel.UserName, password, appUserModel.Email);
+        // A name that is taken or rejected must not link the AppUser to no login or to another's.
+        if (createStatus != MembershipCreateStatus.Success) throw new MembershipCreateUserException(createStatus);
 
         var membershipUser = Membership.GetUser(appUserModel.UserName);
         // The provider key of the new login becomes the UserId that links the AppUser to it.

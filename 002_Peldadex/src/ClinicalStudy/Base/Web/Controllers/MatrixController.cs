@@ -53,8 +53,9 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
                 _service.UpdateVisit(visit);
                 return RedirectToAction("Visits");
             }
-            catch
+            catch (Exception ex)
             {
+                ViewBag.Error = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
                 return View(visit);
             }
         }
@@ -71,8 +72,9 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
                 _service.CreateVisit(visit);
                 return RedirectToAction("Visits");
             }
-            catch
+            catch (Exception ex)
             {
+                ViewBag.Error = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
                 return View(visit);
             }
         }

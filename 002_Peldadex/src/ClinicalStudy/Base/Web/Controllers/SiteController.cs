@@ -45,8 +45,9 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
                 _service.CreateSite(site);
                 return RedirectToAction("Index");
             }
-            catch
+            catch (Exception ex)
             {
+                ViewBag.Error = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
                 return View(site);
             }
         }
@@ -60,8 +61,9 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
                 _service.DeleteSite(id);
                 return RedirectToAction("Index");
             }
-            catch
+            catch (Exception ex)
             {
+                ViewBag.Error = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
                 return View();
             }
         }
@@ -88,9 +90,10 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
                 _service.UpdateSite(site);
                 return RedirectToAction("Index");
             }
-            catch
+            catch (Exception ex)
             {
-                return View();
+                ViewBag.Error = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
+                return View(site);
             }
         }
     }

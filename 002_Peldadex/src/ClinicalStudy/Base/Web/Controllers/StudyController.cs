@@ -167,7 +167,7 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
                 DrugId = drugNameId,
                 DurationUsed = durationUsedWeeks,
                 EndDate = endDate,
-                IsBeforeStudy = true,
+                IsBeforeStudy = isBeforeStudy,
                 IsChanged = false,
                 IsCurrent = (endDate == null),
                 IsStopped = (endDate != null),
@@ -350,11 +350,13 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
         ICollection<AppointmentModel> MyAppointmentsSearch(DateTime from, DateTime to, bool? showForAll)
         {
             var userModel = _service.GetAppUserByName(User.Identity.Name);
-            bool isShowFoAllSubjects = showForAll != null;
-            // reset the time so that time selection is pointless
-            DateTime toDate = new DateTime(to.Year, to.Month, to.Day, DateTime.Now.AddHours(8).Hour, DateTime.Now.Minute, 0);
+            bool isShowFoAllSubjects = showForAll == true;
+            // reset the time so that time selection is pointless: the window ends eight hours after
+            // the current time of day, counted from the chosen day (past midnight, on the next day)
+            DateTime toDate = new DateTime(to.Year, to.Month, to.Day, DateTime.Now.Hour, DateTime.Now.Minute, 0).AddHours(8);
 
-            var model = _service.FindAppointmentsForDates(from.ToUniversalTime(), toDate.ToUniversalTime(), userModel.SiteId, userModel.AppUserId, isShowFoAllSubjects);
+            // The bounds are the site's wall-clock times; the service converts them to UTC.
+            var model = _service.FindAppointmentsForDates(from, toDate, userModel.SiteId, userModel.AppUserId, isShowFoAllSubjects);
             
             foreach (var mdl in model)
             {

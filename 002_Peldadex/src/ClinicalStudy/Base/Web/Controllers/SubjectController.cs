@@ -198,6 +198,7 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
             }
             catch (Exception e)
             {
+                ViewBag.Error = e.InnerException == null ? e.Message : e.InnerException.Message;
                 SetMinAppointmentTime();
                 return View(subject);
             }
@@ -227,6 +228,10 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
         public ActionResult Summary(int sid)
         {
             var subject = _service.GetSubject(sid);
+            // As in FindSubject, only an admin sees the subjects of another site.
+            var appUser = _service.GetAppUserByLoginName(User.Identity.Name);
+            if (subject.SiteId != appUser.SiteId && !Roles.IsUserInRole(User.Identity.Name, "Admin"))
+                return HttpNotFound();
 
             var appFomrs = new Dictionary<string, ICollection<StudyFormModel>>();
             var inprogressFomrs = new Dictionary<string, ICollection<StudyFormModel>>();
@@ -303,7 +308,7 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
             }
 
             if (newTime.TimeOfDay.Hours > 22) // 11pm or later
-                newTime = new DateTime(DateTime.UtcNow.Year, DateTime.UtcNow.Month, DateTime.UtcNow.AddDays(1).Day, 9, 0, 0, DateTimeKind.Local);
+                newTime = new DateTime(DateTime.UtcNow.AddDays(1).Year, DateTime.UtcNow.AddDays(1).Month, DateTime.UtcNow.AddDays(1).Day, 9, 0, 0, DateTimeKind.Local);
             if (newTime < DateTime.UtcNow.AddMinutes(15))
                 newTime = newTime.AddDays(1);
 

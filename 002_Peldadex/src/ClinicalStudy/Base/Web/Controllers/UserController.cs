@@ -12,10 +12,19 @@ using Peldadex.ClinicalStudy.Base.Modules.Models.User;
 
 namespace Peldadex.ClinicalStudy.Base.Web.Controllers
 {
+    [Authorize(Roles = "Admin")]
     public class UserController : Controller
     {
         private readonly IUserService _service;
-        private static int? _siteFilter;
+
+        /// <summary>
+        /// The site filter of the list, kept in the user's own session between requests.
+        /// </summary>
+        private int? _siteFilter
+        {
+            get { return (int?)Session["UserSiteFilter"]; }
+            set { Session["UserSiteFilter"] = value; }
+        }
         public UserController(IUserService service)
         {
             _service = service;
@@ -44,7 +53,6 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
 
                     if (createStatus == MembershipCreateStatus.Success)
                     {
-                        FormsService.SignIn(user.UserName, false /* createPersistentCookie */);
                         var roleListLookup = UtilLookup.RoleListLookup;
                         var role = roleListLookup.Where(r => r.Value == user.RoleId.ToString()).FirstOrDefault();
                         if (role != null)
@@ -68,8 +76,9 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                ModelState.AddModelError("", ex.InnerException == null ? ex.Message : ex.InnerException.Message);
             }
 
             return View(user);
