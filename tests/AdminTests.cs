@@ -52,23 +52,12 @@ namespace Peldadex.Tests
                 app.Post(StudyApp.Root + "/Site/Delete/1", new Dictionary<string, string> { { "__RequestVerificationToken", StudyApp.Token(list) } }));
         }
 
-        static Dictionary<string, string> NewUser(string login)
-        {
-            return new Dictionary<string, string>
-            {
-                { "UserName", login }, { "Password", "secret1" }, { "ConfirmPassword", "secret1" }, { "Email", login + "@example.org" },
-                { "FirstName", "Ann" }, { "LastName", "Lee" }, { "RoleId", "1" }, { "SiteId", "1" }, { "Status", "1" }
-            };
-        }
-
         [Fact]
         public void UserIsCreatedListedUnderItsSiteEditedDeletedAndCanLogOn()
         {
             var app = StudyApp.LogOnAsAdmin();
             string login = Unique("u");
-            var guest = NewUser(login);
-            guest["RoleId"] = "0";
-            app.Submit(app.Get(StudyApp.Root + "/User/Create"), "/User/Create", guest);
+            app.CreateUser(login, "0", "1");
 
             // Creating a user leaves the admin signed in as the admin.
             Assert.Contains("<h2>Admin</h2>", app.Get(StudyApp.Root + "/Admin"));
@@ -109,17 +98,17 @@ namespace Peldadex.Tests
             var app = StudyApp.LogOnAsAdmin();
             string form = app.Get(StudyApp.Root + "/User/Create");
 
-            var noFirstName = NewUser(Unique("u"));
+            var noFirstName = StudyApp.NewUser(Unique("u"));
             noFirstName["FirstName"] = "";
             Assert.Contains("Missing first name", app.Submit(form, "/User/Create", noFirstName));
 
-            var otherConfirmation = NewUser(Unique("u"));
+            var otherConfirmation = StudyApp.NewUser(Unique("u"));
             otherConfirmation["ConfirmPassword"] = "secret2";
             string again = app.Submit(form, "/User/Create", otherConfirmation);
             Assert.Contains("Invalid Confirm Password", again);
             Assert.Contains("/User/Create", app.Url);
 
-            var noSite = NewUser(Unique("u"));
+            var noSite = StudyApp.NewUser(Unique("u"));
             noSite["SiteId"] = "-1";
             Assert.Contains("Cannot add or update a child row", app.Submit(form, "/User/Create", noSite));
         }

@@ -66,14 +66,23 @@ namespace Peldadex.Tests.Support
             return list;
         }
 
-        /// <summary>Creates a user of the role and site (password secret1) on the user form.</summary>
-        public string CreateUser(string login, string roleId, string siteId)
+        /// <summary>The user form's fields for a new AppUser of the main site, password secret1.</summary>
+        public static Dictionary<string, string> NewUser(string login)
         {
-            return Submit(Get(Root + "/User/Create"), "/User/Create", new Dictionary<string, string>
+            return new Dictionary<string, string>
             {
                 { "UserName", login }, { "Password", "secret1" }, { "ConfirmPassword", "secret1" }, { "Email", login + "@example.org" },
-                { "FirstName", "Ann" }, { "LastName", "Lee" }, { "RoleId", roleId }, { "SiteId", siteId }, { "Status", "1" }
-            });
+                { "FirstName", "Ann" }, { "LastName", "Lee" }, { "RoleId", "1" }, { "SiteId", "1" }, { "Status", "1" }
+            };
+        }
+
+        /// <summary>Creates a user of the role and site on the user form.</summary>
+        public string CreateUser(string login, string roleId, string siteId)
+        {
+            var user = NewUser(login);
+            user["RoleId"] = roleId;
+            user["SiteId"] = siteId;
+            return Submit(Get(Root + "/User/Create"), "/User/Create", user);
         }
 
         /// <summary>Runs SQL on the study database with @p bound to the value; returns the first value.</summary>
