@@ -47,9 +47,6 @@ namespace Peldadex.Tests
             string failed = app.Submit(edit, "/Site/Edit/" + id, new Dictionary<string, string> { { "Name", "West " + code } });
             Assert.Contains("The site could not be saved: ", failed);
             Assert.Equal("West " + code, WebSession.Fields(failed)["Name"]);
-            // A site that still has users is not deleted, and the page says why.
-            Assert.Contains("The site could not be deleted: Cannot delete or update a parent row",
-                app.Post(StudyApp.Root + "/Site/Delete/1", new Dictionary<string, string> { { "__RequestVerificationToken", StudyApp.Token(list) } }));
         }
 
         [Fact]

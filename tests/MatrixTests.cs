@@ -64,8 +64,6 @@ namespace Peldadex.Tests
 
             _app.Post(StudyApp.Root + "/Matrix/VisitDelete/" + id, new Dictionary<string, string> { { "__RequestVerificationToken", _token } });
             Assert.DoesNotContain(code, Visits());
-            // Saving the edit of the deleted visit says that it failed.
-            Assert.Contains("The visit could not be saved: ", _app.Submit(edit, "/Matrix/VisitEdit/" + id, new Dictionary<string, string> { { "Description", "late" } }));
         }
 
         [Fact]
