@@ -16,7 +16,7 @@ namespace Peldadex.Tests
         static BaseDynaForm SampleForm()
         {
             var form = new BaseDynaForm { Title = "T <b>", Description = "D", Directions = "Dir" };
-            var radio = new Question { ID = 11, QuestionText = "Pick one", AnswersDisplay = Question.AnswerType.Radio, IsRequiered = true };
+            var radio = new Question { ID = 11, QuestionText = "Pick one", AnswersDisplay = Question.AnswerType.Radio, IsRequired = true };
             radio.AddAnswer(new Answer { ID = 1, QuestionId = 11, AnswerText = "Yes", Value = "2" });
             radio.AddAnswer(new Answer { ID = 2, QuestionId = 11, AnswerText = "No", Value = "0" });
             var check = new Question { ID = 12, QuestionText = "Pick many", AnswersDisplay = Question.AnswerType.CheckBox };

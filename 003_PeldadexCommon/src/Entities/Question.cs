@@ -1,8 +1,3 @@
-#region
-
-
-#endregion
-
 namespace Peldadex.Common.Entities
 {
     /// <summary>
@@ -15,7 +10,7 @@ namespace Peldadex.Common.Entities
         /// </summary>
         private readonly AnswerCollection _answers = new AnswerCollection();
         private int _id;
-        private bool _isRequiered;
+        private bool _isRequired;
         private int _order;
         private string _questionDirections;
         private string _questionText;
@@ -54,10 +49,10 @@ namespace Peldadex.Common.Entities
             set { _questionDirections = value; }
         }
 
-        public bool IsRequiered
+        public bool IsRequired
         {
-            get { return _isRequiered; }
-            set { _isRequiered = value; }
+            get { return _isRequired; }
+            set { _isRequired = value; }
         }
 
         public AnswerCollection Answers
@@ -76,9 +71,9 @@ namespace Peldadex.Common.Entities
         /// </summary>
         public void AddAnswers(AnswerCollection answers)
         {
-            foreach (Answer q in answers)
+            foreach (Answer answer in answers)
             {
-                AddAnswer(q);
+                AddAnswer(answer);
             }
         }
 

@@ -27,12 +27,12 @@ namespace Peldadex.Common.Template
                                          <td colspan='2'>{0}<font color='red' style='visibility:{2}'>*</font></td></tr>
                                         <tr>
                                         <td><i>{1}</i></td></tr>
-                                        <tr><td colspan='2'>", HttpUtility.HtmlEncode(q.QuestionText), HttpUtility.HtmlEncode(q.Directions),(q.IsRequiered?"visible":"hidden"))));
+                                        <tr><td colspan='2'>", HttpUtility.HtmlEncode(q.QuestionText), HttpUtility.HtmlEncode(q.Directions),(q.IsRequired?"visible":"hidden"))));
 
                 // Carries the required flag to the page as "True" or "False" under the ID "ReqQ_"
                 // plus the question ID.
                 HiddenField reqHidden = new HiddenField();
-                reqHidden.Value = q.IsRequiered.ToString();
+                reqHidden.Value = q.IsRequired.ToString();
                 reqHidden.ID = "ReqQ_" + q.ID;
                 ph.Controls.Add(reqHidden);
 
@@ -50,9 +50,9 @@ namespace Peldadex.Common.Template
                         ph.Controls.Add(GetFreeTextBlock(q.ID));
                         break;                
                 }
-                ph.Controls.Add(new LiteralControl(string.Format("</td></tr>")));
+                ph.Controls.Add(new LiteralControl("</td></tr>"));
             }
-            ph.Controls.Add(new LiteralControl(string.Format("</table></div>")));
+            ph.Controls.Add(new LiteralControl("</table></div>"));
             return ph;
         }
     }
