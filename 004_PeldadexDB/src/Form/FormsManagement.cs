@@ -34,7 +34,7 @@ namespace Peldadex.DB.Form {
         }
 
         /// <summary>
-        /// Creates new answer based on avaiable info.
+        /// Creates new answer based on available info.
         /// </summary>
         /// <param name="text">Answer text.</param>
         /// <param name="value">Answer value.</param>
@@ -96,11 +96,11 @@ namespace Peldadex.DB.Form {
         }
 
         /// <summary>
-        /// Removers form questions from db.
+        /// Removes form questions from db.
         /// </summary>
         /// <param name="formId">Form id.</param>
         /// <returns>Indication of success.</returns>
-        public static bool DelteFormQuestions(int formId) {
+        public static bool DeleteFormQuestions(int formId) {
             SqlParameter[] parms = {                                       
                                        new SqlParameter() { ParameterName = "@formId", Value = formId, Size = 0, SqlDbType = System.Data.SqlDbType.Int },                                       
                                    };
@@ -113,7 +113,7 @@ namespace Peldadex.DB.Form {
         /// <param name="formId">Form id.</param>
         public static bool DeleteForm(int formId) {
 
-            if (DelteFormQuestions(formId)) {
+            if (DeleteFormQuestions(formId)) {
                 SqlParameter[] parms = {                                       
                                        new SqlParameter() { ParameterName = "@formId", Value = formId, Size = 0, SqlDbType = System.Data.SqlDbType.Int },                                       
                                    };
@@ -152,29 +152,29 @@ namespace Peldadex.DB.Form {
         /// Returns all base dyna forms that are currently in the db.
         /// </summary>
         /// <returns>Dyna form collection.</returns>
-        public static BaseDynaFormCollection GetDyanForms() {
+        public static BaseDynaFormCollection GetDynaForms() {
             BaseDynaFormCollection ret = new BaseDynaFormCollection();
 
             DataTable dt = SQLHelper.ExecuteSPRGetTable("sp_GetDynaForms");
             if (dt != null && dt.Rows.Count > 0) {
                 foreach (DataRow dr in dt.Rows) {
-                    BaseDynaForm bdfr = new BaseDynaForm();
+                    BaseDynaForm form = new BaseDynaForm();
                     // Convert.ToInt32 and Convert.ToBoolean throw on DBNull, so these columns must
                     // be non-null. ToString on DBNull gives an empty string.
-                    bdfr.ID = Convert.ToInt32(dr["BaseFormId"]);
-                    bdfr.FormName = dr["Name"].ToString();
-                    bdfr.Title = dr["Title"].ToString();
-                    bdfr.TemplateId = Convert.ToInt32(dr["TemplateId"]);
-                    bdfr.ShowTotalScore = Convert.ToBoolean(dr["ShowTotalScore"]);
+                    form.ID = Convert.ToInt32(dr["BaseFormId"]);
+                    form.FormName = dr["Name"].ToString();
+                    form.Title = dr["Title"].ToString();
+                    form.TemplateId = Convert.ToInt32(dr["TemplateId"]);
+                    form.ShowTotalScore = Convert.ToBoolean(dr["ShowTotalScore"]);
 
-                    ret.Add(bdfr);
+                    ret.Add(form);
                 }
             }
             return ret;
         }
 
         /// <summary>
-        /// Retrieves exisitng base form details based on form id.
+        /// Retrieves existing base form details based on form id.
         /// </summary>
         /// <param name="formId">Form id.</param>
         /// <returns>Dyna form.</returns>
@@ -208,7 +208,7 @@ namespace Peldadex.DB.Form {
         }
 
         /// <summary>
-        /// Retrieves exisitng questions based on form id.
+        /// Retrieves existing questions based on form id.
         /// </summary>
         /// <param name="formId">Form id.</param>
         /// <returns>Questions collection.</returns>
@@ -222,26 +222,26 @@ namespace Peldadex.DB.Form {
 
             if (dt != null && dt.Rows.Count > 0) {
                 foreach (DataRow dr in dt.Rows) {
-                    Question bdfr = new Question();
-                    bdfr.ID = Convert.ToInt32(dr["QuestionId"]);
-                    bdfr.QuestionText = dr["Question"].ToString();
+                    Question question = new Question();
+                    question.ID = Convert.ToInt32(dr["QuestionId"]);
+                    question.QuestionText = dr["Question"].ToString();
                     // The integer from AnswerTypeId is cast without range checking. A value that
                     // is not defined in Question.AnswerType is kept as an undefined enum value.
-                    bdfr.AnswersDisplay = (Question.AnswerType)Convert.ToInt32(dr["AnswerTypeId"]);
-                    bdfr.Order = Convert.ToInt32(dr["OrderNumber"]);
+                    question.AnswersDisplay = (Question.AnswerType)Convert.ToInt32(dr["AnswerTypeId"]);
+                    question.Order = Convert.ToInt32(dr["OrderNumber"]);
                     // The answers query runs while iterating over rows that are already fully
                     // loaded into the DataTable, so no reader is open at the same time.
-                    bdfr.AddAnswers(GetAnswers(bdfr.ID));
-                    bdfr.Directions = dr["Directions"].ToString();
+                    question.AddAnswers(GetAnswers(question.ID));
+                    question.Directions = dr["Directions"].ToString();
 
-                    ret.Add(bdfr);
+                    ret.Add(question);
                 }
             }
             return ret;
         }
 
         /// <summary>
-        /// Retrieves exisitng answers based on question id.
+        /// Retrieves existing answers based on question id.
         /// </summary>
         /// <param name="questionId">Question id.</param>
         /// <returns>Answers collection.</returns>
@@ -255,14 +255,14 @@ namespace Peldadex.DB.Form {
 
             if (dt != null && dt.Rows.Count > 0) {
                 foreach (DataRow dr in dt.Rows) {
-                    Answer bdfr = new Answer();
-                    bdfr.ID = Convert.ToInt32(dr["AnswerId"]);
-                    bdfr.AnswerText = dr["Answer"].ToString();
-                    bdfr.QuestionId = questionId;
-                    bdfr.Value = dr["Value"].ToString();
-                    bdfr.Order = Convert.ToInt32(dr["OrderNumber"]);
+                    Answer answer = new Answer();
+                    answer.ID = Convert.ToInt32(dr["AnswerId"]);
+                    answer.AnswerText = dr["Answer"].ToString();
+                    answer.QuestionId = questionId;
+                    answer.Value = dr["Value"].ToString();
+                    answer.Order = Convert.ToInt32(dr["OrderNumber"]);
 
-                    ret.Add(bdfr);
+                    ret.Add(answer);
                 }
             }
             return ret;
@@ -320,16 +320,16 @@ namespace Peldadex.DB.Form {
 
             if (dt != null && dt.Rows.Count > 0) {
                 foreach (DataRow dr in dt.Rows) {
-                    BaseDynaForm bdfr = new BaseDynaForm();
-                    bdfr.ID = Convert.ToInt32(dr["BaseFormId"]);
-                    bdfr.FormName = dr["Name"].ToString();
-                    bdfr.Title = dr["Title"].ToString();
-                    bdfr.Directions = dr["Directions"].ToString();
-                    bdfr.Description = dr["Description"].ToString();
-                    bdfr.TemplateId = Convert.ToInt32(dr["TemplateId"]);
-                    bdfr.ShowTotalScore = Convert.ToBoolean(dr["ShowTotalScore"]);
+                    BaseDynaForm form = new BaseDynaForm();
+                    form.ID = Convert.ToInt32(dr["BaseFormId"]);
+                    form.FormName = dr["Name"].ToString();
+                    form.Title = dr["Title"].ToString();
+                    form.Directions = dr["Directions"].ToString();
+                    form.Description = dr["Description"].ToString();
+                    form.TemplateId = Convert.ToInt32(dr["TemplateId"]);
+                    form.ShowTotalScore = Convert.ToBoolean(dr["ShowTotalScore"]);
 
-                    ret.Add(bdfr);
+                    ret.Add(form);
                 }
 
             }

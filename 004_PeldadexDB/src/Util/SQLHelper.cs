@@ -38,9 +38,9 @@ namespace Peldadex.DB.Util {
                     }
                     // ExecuteScalar reads only the first column of the first row, so the procedure
                     // must select the new identity as its first result.
-                    System.Object erg = cmd.ExecuteScalar();
-                    if (erg != null)
-                        int.TryParse(erg.ToString(), out ret);
+                    object result = cmd.ExecuteScalar();
+                    if (result != null)
+                        int.TryParse(result.ToString(), out ret);
 
                     cmd.Connection.Close();
                 }
@@ -68,10 +68,10 @@ namespace Peldadex.DB.Util {
                         // values joined by commas, for example "a,b", as a single parameter value.
                         cmd.Parameters.Add(string.Format("@{0}", k), MySqlDbType.VarChar).Value = nvp.Get(k.ToString());
                     }
-                    System.Object erg = cmd.ExecuteScalar();
+                    object result = cmd.ExecuteScalar();
 
-                    if (erg != null)
-                        int.TryParse(erg.ToString(), out ret);
+                    if (result != null)
+                        int.TryParse(result.ToString(), out ret);
 
                     cmd.Connection.Close();
                 }

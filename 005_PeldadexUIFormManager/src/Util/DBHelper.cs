@@ -81,7 +81,7 @@ namespace Peldadex.UI.FormManager.Util
             li.Text = "--Select Form--";
             li.Value = "0";
             controls.Add(li);
-            BaseDynaFormCollection forms = DB.Form.FormsManagement.GetDyanForms();
+            BaseDynaFormCollection forms = DB.Form.FormsManagement.GetDynaForms();
             foreach (BaseDynaForm f in forms)
             {
                 li = new ListItem();
