@@ -41,7 +41,7 @@ namespace Peldadex.UI.FormManager
         [WebDescription("If blank will stay on the same form.")]
         [Personalizable(PersonalizationScope.Shared)]
         [WebBrowsable(true)]
-        [Category("Custom Property Group")]
+        [Category(Constants.CUSTOM_PROPERTY)]
         [WebDisplayName("Navigate After Submit")]
         public string AfterSumitUrl
         {
@@ -53,7 +53,7 @@ namespace Peldadex.UI.FormManager
                 {
                     _afterSubmitUrl = string.Empty;
                 }
-                return (string)_afterSubmitUrl;
+                return _afterSubmitUrl;
             }
             set
             {
@@ -64,7 +64,7 @@ namespace Peldadex.UI.FormManager
         #region Properties
 
         string _startFormID = null;
-        [Category("Custom Property Group")]
+        [Category(Constants.CUSTOM_PROPERTY)]
         [WebDescription("Form ID to load first")]
         [WebDisplayName("Start Form ID")]
         [Personalizable(PersonalizationScope.Shared)]
@@ -79,7 +79,7 @@ namespace Peldadex.UI.FormManager
                 {
                     _startFormID = "1";
                 }
-                return (string)_startFormID;
+                return _startFormID;
             }
             set
             {
@@ -159,7 +159,7 @@ namespace Peldadex.UI.FormManager
                     _userId = Context.User.Identity.Name;
                     this.Controls.Add(new LiteralControl("<div style='width:100%'>"));
                     BaseDynaForm dynaForm = FormsManagement.GetBaseFormById(Convert.ToInt32(StartFormID));
-                    UpdatePanel containerUpdatePanel =  new UpdatePanel(); ;
+                    UpdatePanel containerUpdatePanel = new UpdatePanel();
                     FormTemplate template = new FormTemplate();
                     template.InstantiateIn(new PlaceHolder());
                     containerUpdatePanel.ContentTemplate = template;
@@ -303,7 +303,7 @@ namespace Peldadex.UI.FormManager
         {
             int clientId = Convert.ToInt32(_currentClientId);
             ScoreCollection scoreCol = new ScoreCollection();
-            int scoreValue = 0;
+            int scoreForId = 0;
             string scoreFor = string.Empty;
 
             // Looks only three levels below phRoot: a DropDownList on the second level, then
@@ -324,7 +324,7 @@ namespace Peldadex.UI.FormManager
                         if (c1 is DropDownList)
                         {
                             DropDownList ddlScoreFor = c1 as DropDownList;
-                            scoreValue = Convert.ToInt32(ddlScoreFor.SelectedValue);
+                            scoreForId = Convert.ToInt32(ddlScoreFor.SelectedValue);
                             scoreFor = ddlScoreFor.SelectedItem.Text;
                         }
 
@@ -350,7 +350,7 @@ namespace Peldadex.UI.FormManager
                                     }
 
                                     score.ScoreForName = scoreFor;
-                                    score.ScoreForId = scoreValue;
+                                    score.ScoreForId = scoreForId;
 
                                     if (score.QuestionId > 0)
                                         scoreCol.Add(score);
@@ -358,8 +358,6 @@ namespace Peldadex.UI.FormManager
                                 else if (c2 is CheckBoxList)
                                 {
                                     CheckBoxList cbl = c2 as CheckBoxList;
-                                    score.QuestionId = Convert.ToInt32(cbl.ID);
-
                                     score.QuestionId = Convert.ToInt32(cbl.ID);
                                     score.FormId = _formId;
                                     score.EnteredByName = this.Context.User.Identity.Name;
@@ -373,7 +371,7 @@ namespace Peldadex.UI.FormManager
                                     }
 
                                     score.ScoreForName = scoreFor;
-                                    score.ScoreForId = scoreValue;
+                                    score.ScoreForId = scoreForId;
 
                                     if (score.QuestionId > 0)
                                         scoreCol.Add(score);
@@ -419,9 +417,9 @@ namespace Peldadex.UI.FormManager
             // quotes and angle brackets keep the XML well formed.
             xmlBuild.AppendLine(string.Format("<ROOT><score formId = \"{0}\" userId = \"{1}\"><questions>", SecurityElement.Escape(StartFormID), SecurityElement.Escape(_userId)));
 
-            foreach (Score q in scores)
+            foreach (Score score in scores)
             {
-                xmlBuild.AppendLine(string.Format("<question questionId=\"{0}\">{1}</question>", q.QuestionId, SecurityElement.Escape(q.ScoreValue)));
+                xmlBuild.AppendLine(string.Format("<question questionId=\"{0}\">{1}</question>", score.QuestionId, SecurityElement.Escape(score.ScoreValue)));
             }
             xmlBuild.AppendLine("</questions></score></ROOT>");
 

@@ -22,7 +22,7 @@ namespace Peldadex.UI.FormManager
         [Personalizable(PersonalizationScope.Shared)]
         [WebBrowsable(true)]
         [WebDisplayName("PowerdBy")]
-        [Category("Custom Property Group")]
+        [Category(Util.Constants.CUSTOM_PROPERTY)]
         public string PoweredBy
         {
             get
@@ -131,8 +131,7 @@ namespace Peldadex.UI.FormManager
 
         private void BuildWebPartBody()
         {
-            FormCreatorBodyBuilder fBuilder = _bodyBuilder;
-            List<Control> controls = fBuilder.GetFormControlsCollection(this.Page.IsPostBack);
+            List<Control> controls = _bodyBuilder.GetFormControlsCollection(this.Page.IsPostBack);
             foreach (Control item in controls)
             {
                 this.Controls.Add(item);
@@ -142,9 +141,7 @@ namespace Peldadex.UI.FormManager
 
         private List<Control> GetControls()
         {
-            FormCreatorBodyBuilder fBuilder = _bodyBuilder;
-            List<Control> controls = fBuilder.GetFormControlsCollection(this.Page.IsPostBack);
-            return controls;
+            return _bodyBuilder.GetFormControlsCollection(this.Page.IsPostBack);
         }       
 
         protected override void OnLoad(EventArgs e)

@@ -36,7 +36,7 @@ namespace Peldadex.UI.FormManager.Support
                 oDropDown.ID = "ddlDynaStartForm";
                 oDropDown.DataTextField = "Text";
                 oDropDown.DataValueField = "Value";
-                oDropDown.DataSource = DBHelper.GetDyanaFormsList();
+                oDropDown.DataSource = DBHelper.GetDynaFormsList();
                 oDropDown.DataBind();                
                 // Shows the form that is set, so applying without a new pick keeps it.
                 ListItem current = oDropDown.Items.FindByValue(oDynaFormViewer.StartFormID);

@@ -71,7 +71,7 @@ namespace Peldadex.UI.FormManager.Util
             return controls;            
         }
 
-        internal static List<ListItem> GetDyanaFormsList()
+        internal static List<ListItem> GetDynaFormsList()
         {
             List<ListItem> controls = new List<ListItem>();
 
