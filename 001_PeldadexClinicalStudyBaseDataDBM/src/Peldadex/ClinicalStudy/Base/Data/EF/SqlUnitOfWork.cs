@@ -14,7 +14,7 @@ namespace Peldadex.ClinicalStudy.Base.Data.EF
     public class SqlUnitOfWork : IUnitOfWork, System.IDisposable
     {
         private const string ConnectionStringName = "ClinicalStudyBaseEntities";
-        private readonly ObjectContext _context;
+        private readonly ClinicalStudyBaseEntities _context;
 
         public SqlUnitOfWork()
         {
@@ -229,7 +229,7 @@ namespace Peldadex.ClinicalStudy.Base.Data.EF
         /// </summary>
         public ClinicalStudyBaseEntities Context
         {
-            get { return (ClinicalStudyBaseEntities)_context; }
+            get { return _context; }
         }
 
     }
