@@ -5,7 +5,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Common
     /// </summary>
     public static class Constants
     {
-        public const int DefaultPsycotropicCategory = 1;
+        public const int DefaultPsychotropicCategory = 1;
         public const int DefaultNonPsychotropicClass = 1;
         public const int NonPsychotropicDrugType = 2;
     }

@@ -16,11 +16,11 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Common
       }
 
       var sourceClassHandle = model.GetType();
-      var destinationClassHander = copyTo.GetType();
+      var destinationClassHandle = copyTo.GetType();
 
       foreach (var property in sourceClassHandle.GetProperties())
       {
-        var destinationProperty = destinationClassHander.GetProperty(property.Name);
+        var destinationProperty = destinationClassHandle.GetProperty(property.Name);
 
         if (destinationProperty != null && destinationProperty.CanWrite)
         {

@@ -21,7 +21,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Lookups
             {
                 // ToList loads the rows before string.Format runs, because the query provider
                 // cannot translate the format call.
-                return UnitOfWork.FieldDataTypes.Select(fdt => fdt).ToList().Select(lookup => new SelectListItem
+                return UnitOfWork.FieldDataTypes.ToList().Select(lookup => new SelectListItem
                 {
                     Text = string.Format("{0} [{1}]", lookup.Name, lookup.Description),
                     Value = lookup.FieldDataTypeId.ToString()
@@ -80,12 +80,12 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Lookups
         {
             get
             {
-                var qt = UnitOfWork.QuestionTypes.OrderBy(qustionTypes => qustionTypes.Name);
+                var questionTypes = UnitOfWork.QuestionTypes.OrderBy(questionType => questionType.Name);
 
-                return qt.ToList().Select(qt1 => new SelectListItem
+                return questionTypes.ToList().Select(questionType => new SelectListItem
                 {
-                    Text = qt1.Name,
-                    Value = qt1.QuestionTypeId.ToString()
+                    Text = questionType.Name,
+                    Value = questionType.QuestionTypeId.ToString()
                 }).ToList();
             }
         }

@@ -12,13 +12,13 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Lookups
   {
     public static ICollection<SelectListItem> SiteList
     {
-      set { value = null; }
+      set { }
       get
       {
         var items = new Collection<SelectListItem>();
 
         // The site list is rebuilt from the database on every read.
-        var sites = UnitOfWork.Sites.Select(site => site).ToList();
+        var sites = UnitOfWork.Sites.ToList();
 
         // The placeholder entry comes first and uses -1, a value no real SiteId is expected to
         // have, so "nothing chosen" can be detected on post.

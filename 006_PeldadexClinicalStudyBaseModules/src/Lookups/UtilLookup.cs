@@ -115,9 +115,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Lookups
         public static string GetStatus(int id)
         {
             var status = StatusListLookup.Where(s => s.Value == id.ToString()).FirstOrDefault();
-            var statusText = status == null ? null : status.Text;
-
-            return statusText;
+            return status == null ? null : status.Text;
         }
     }
 }

@@ -23,7 +23,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Lookups
                 var list = new System.Collections.ObjectModel.Collection<SelectListItem>();
                 // ToList runs the query and loads every visit before any items are built; an empty
                 // table yields an empty list, not null.
-                var visits = UnitOfWork.Visits.Select(visit => visit).ToList();
+                var visits = UnitOfWork.Visits.ToList();
 
                 foreach (var visit in visits)
                 {
@@ -52,7 +52,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Lookups
             get
             {
                 var list = new System.Collections.ObjectModel.Collection<SelectListItem>();
-                var visitTypes = UnitOfWork.VisitTypes.Select(visitType => visitType).ToList();
+                var visitTypes = UnitOfWork.VisitTypes.ToList();
 
                 foreach (var visitType in visitTypes)
                 {
@@ -80,7 +80,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Lookups
             get
             {
                 var list = new System.Collections.ObjectModel.Collection<SelectListItem>();
-                var arms = UnitOfWork.Arms.Select(arm => arm).ToList();
+                var arms = UnitOfWork.Arms.ToList();
 
                 foreach (var arm in arms)
                 {

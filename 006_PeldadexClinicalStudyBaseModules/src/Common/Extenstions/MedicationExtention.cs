@@ -15,15 +15,15 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Common.Extenstions
         /// <summary>
         /// To convert DrugModel to Drug
         /// </summary>
-        /// <param name="drug">drugModel object</param>
+        /// <param name="drugModel">drugModel object</param>
         /// <returns>drug</returns>
-        public static Drug ToDrug(this DrugModel drug)
+        public static Drug ToDrug(this DrugModel drugModel)
         {
             // The target always starts as a new entity, so nothing from an existing stored entity
             // is carried over.
-            var drugModel = new Drug();
-            To(drug, ref drugModel);
-            return drugModel;
+            var drug = new Drug();
+            To(drugModel, ref drug);
+            return drug;
         }
 
         /// <summary>
@@ -33,9 +33,9 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Common.Extenstions
         /// <returns>drugCategory</returns>
         public static DrugCategory ToDrugCategory(this DrugCategoryModel drugCategory)
         {
-            var drug = new DrugCategory();
-            To(drugCategory, ref drug);
-            return drug;
+            var category = new DrugCategory();
+            To(drugCategory, ref category);
+            return category;
         }
 
         /// <summary>
@@ -57,9 +57,9 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Common.Extenstions
         /// <returns>drugCategory model</returns>
         public static DrugCategoryModel ToDrugCategoryModel(this DrugCategory drugCategory)
         {
-            var drugModel = new DrugCategoryModel();
-            To(drugCategory, ref drugModel);
-            return drugModel;
+            var categoryModel = new DrugCategoryModel();
+            To(drugCategory, ref categoryModel);
+            return categoryModel;
         }
 
         /// <summary>
@@ -78,13 +78,13 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Common.Extenstions
         /// <summary>
         /// to convert DrugClassModel  to DrugClass
         /// </summary>
-        /// <param name="drugClass">DrugClassModel object</param>
+        /// <param name="drugClassModel">DrugClassModel object</param>
         /// <returns>DrugClass</returns>
-        public static DrugClass ToDrugClass(this DrugClassModel drugClass)
+        public static DrugClass ToDrugClass(this DrugClassModel drugClassModel)
         {
-            var drugClassModel = new DrugClass();
-            To(drugClass, ref drugClassModel);
-            return drugClassModel;
+            var drugClass = new DrugClass();
+            To(drugClassModel, ref drugClass);
+            return drugClass;
         }
 
         /// <summary>
@@ -92,7 +92,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Common.Extenstions
         /// </summary>
         /// <param name="drugClasses">DrugClassModelList</param>
         /// <returns>List of DrugClass</returns>
-        public static ICollection<DrugClass> ToDrugClasslList(this ICollection<DrugClassModel> drugClasses)
+        public static ICollection<DrugClass> ToDrugClassList(this ICollection<DrugClassModel> drugClasses)
         {
             return drugClasses.Select(d => d.ToDrugClass()).ToList();
         }
@@ -104,9 +104,9 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Common.Extenstions
         /// <returns>drugClass model</returns>
         public static DrugClassModel ToDrugClassModel(this DrugClass drugClass)
         {
-            var drugModel = new DrugClassModel();
-            To(drugClass, ref drugModel);
-            return drugModel;
+            var drugClassModel = new DrugClassModel();
+            To(drugClass, ref drugClassModel);
+            return drugClassModel;
         }
 
         /// <summary>
@@ -124,7 +124,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Common.Extenstions
         /// </summary>
         /// <param name="drugs">DrugModel list</param>
         /// <returns>List of Drugs</returns>
-        public static ICollection<Drug> ToDruglList(this ICollection<DrugModel> drugs)
+        public static ICollection<Drug> ToDrugList(this ICollection<DrugModel> drugs)
         {
             return drugs.Select(d => d.ToDrug()).ToList();
         }
@@ -152,22 +152,22 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Common.Extenstions
         }
 
         /// <summary>
-        /// To convert  RecreationalDrugOrSubstenceModel to RecreationalDrugOrSubstence
+        /// To convert  RecreationalDrugOrSubstanceModel to RecreationalDrugOrSubstance
         /// </summary>
-        /// <param name="substanceModal">RecreationalDrugOrSubstenceModel substanceModal</param>
-        /// <returns>RecreationalDrugOrSubstence</returns>
-        public static RecreationalDrugOrSubstance ToSubstance(this RecreationalDrugOrSubstanceModel substanceModal)
+        /// <param name="substanceModel">RecreationalDrugOrSubstanceModel substanceModel</param>
+        /// <returns>RecreationalDrugOrSubstance</returns>
+        public static RecreationalDrugOrSubstance ToSubstance(this RecreationalDrugOrSubstanceModel substanceModel)
         {
-            var subTance = new RecreationalDrugOrSubstance();
-            To(substanceModal, ref subTance);
-            return subTance;
+            var substance = new RecreationalDrugOrSubstance();
+            To(substanceModel, ref substance);
+            return substance;
         }
 
         /// <summary>
-        /// To convert list of RecreationalDrugOrSubstenceModel to list of RecreationalDrugOrSubstence
+        /// To convert list of RecreationalDrugOrSubstanceModel to list of RecreationalDrugOrSubstance
         /// </summary>
-        /// <param name="substanceModel">RecreationalDrugOrSubstenceModel list</param>
-        /// <returns>List of RecreationalDrugOrSubstence</returns>
+        /// <param name="substanceModel">RecreationalDrugOrSubstanceModel list</param>
+        /// <returns>List of RecreationalDrugOrSubstance</returns>
         public static ICollection<RecreationalDrugOrSubstance> ToSubstanceList(
             this ICollection<RecreationalDrugOrSubstanceModel> substanceModel)
         {
@@ -175,22 +175,22 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Common.Extenstions
         }
 
         /// <summary> 
-        /// To convert  RecreationalDrugOrSubstence to RecreationalDrugOrSubstenceModel 
+        /// To convert  RecreationalDrugOrSubstance to RecreationalDrugOrSubstanceModel 
         /// </summary> 
-        /// <param name="substance">RecreationalDrugOrSubstence substance</param> 
-        /// <returns>RecreationalDrugOrSubstenceModel</returns> 
+        /// <param name="substance">RecreationalDrugOrSubstance substance</param> 
+        /// <returns>RecreationalDrugOrSubstanceModel</returns> 
         public static RecreationalDrugOrSubstanceModel ToSubstanceModel(this RecreationalDrugOrSubstance substance)
         {
-            var subTance = new RecreationalDrugOrSubstanceModel();
-            To(substance, ref subTance);
-            return subTance;
+            var substanceModel = new RecreationalDrugOrSubstanceModel();
+            To(substance, ref substanceModel);
+            return substanceModel;
         }
 
         /// <summary> 
-        /// To convert  RecreationalDrugOrSubstence list to  RecreationalDrugOrSubstenceModel list
+        /// To convert  RecreationalDrugOrSubstance list to  RecreationalDrugOrSubstanceModel list
         /// </summary> 
-        /// <param name="substance">RecreationalDrugOrSubstence list substance</param> 
-        /// <returns>RecreationalDrugOrSubstenceModel list</returns> 
+        /// <param name="substance">RecreationalDrugOrSubstance list substance</param> 
+        /// <returns>RecreationalDrugOrSubstanceModel list</returns> 
         public static ICollection<RecreationalDrugOrSubstanceModel> ToSubstanceModelList(
             this ICollection<RecreationalDrugOrSubstance> substance)
         {
@@ -220,15 +220,15 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Common.Extenstions
             // after the general copy.
             var drugModel = new SubjectDrugModel();
             To(drug, ref drugModel);
-            // With no referenced Drug, IsSychotropic and Name keep what To left on the new model,
+            // With no referenced Drug, IsPsychotropic and Name keep what To left on the new model,
             // so no category lookup happens.
             if (drug.Drug != null)
             {
                 // Runs only when Drug is set, and then DrugClass is read without a check, so it
-                // must be loaded too. IsSychotropic is true only when that class's category id
-                // equals Constants.DefaultPsycotropicCategory. Name is taken from the referenced
+                // must be loaded too. IsPsychotropic is true only when that class's category id
+                // equals Constants.DefaultPsychotropicCategory. Name is taken from the referenced
                 // drug and overwrites whatever To copied.
-                drugModel.IsSychotropic = drug.Drug.DrugClass.DrugCategoryId == Constants.DefaultPsycotropicCategory;
+                drugModel.IsPsychotropic = drug.Drug.DrugClass.DrugCategoryId == Constants.DefaultPsychotropicCategory;
                 drugModel.Name = drug.Drug.Name;
             }
             return drugModel;
@@ -254,7 +254,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Common.Extenstions
         public static SubjectDrug ToSubjectDrug(this SubjectDrugModel drugModel)
         {
             var drug = new SubjectDrug();
-            // Only the shared copy is done here. IsSychotropic and Name are not read back into the
+            // Only the shared copy is done here. IsPsychotropic and Name are not read back into the
             // entity by this method.
             To(drugModel, ref drug);
             return drug;

@@ -72,9 +72,9 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Common.Extenstions
         
         public static SubjectAltNumber ToSubjectAltNumber(this SubjectAltNumberModel altNumberModel)
         {
-            SubjectAltNumber subject = new SubjectAltNumber();
-            To(altNumberModel, ref subject);
-            return subject;
+            SubjectAltNumber altNumber = new SubjectAltNumber();
+            To(altNumberModel, ref altNumber);
+            return altNumber;
         }
 
         public static SubjectAltNumberModel ToSubjectAltNumberModel(this SubjectAltNumber altNumber)

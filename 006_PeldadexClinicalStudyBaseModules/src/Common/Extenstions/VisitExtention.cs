@@ -67,15 +67,12 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Common.Extenstions
         /// </summary>
         public static ICollection<VisitStepModel> ToVisitStepModelList(this ICollection<VisitStep> collection)
         {
-            var collection1 = new Collection<VisitStepModel>();
+            var models = new Collection<VisitStepModel>();
             foreach (VisitStep step in collection)
             {
-
-                var item = step.ToVisitStepModel();
-                collection1.Add(item);
-                
+                models.Add(step.ToVisitStepModel());
             }
-            return collection1;
+            return models;
         }
 
         public static VisitStepModel ToVisitStepModel(this VisitStep item)
@@ -94,22 +91,19 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Common.Extenstions
         /// </summary>
         public static ICollection<VisitStepVisitSequenceModel> ToVisitStepModelList(this ICollection<VisitStepVisitSequence> collection)
         {
-            var collection1 = new Collection<VisitStepVisitSequenceModel>();
-            foreach (VisitStepVisitSequence lvStep in collection)
+            var models = new Collection<VisitStepVisitSequenceModel>();
+            foreach (VisitStepVisitSequence sequence in collection)
             {
-
-                var item = lvStep.ToVisitStepVisitSequenceModel();
-                collection1.Add(item);
-
+                models.Add(sequence.ToVisitStepVisitSequenceModel());
             }
-            return collection1;
+            return models;
         }
 
         public static VisitStepVisitSequenceModel ToVisitStepVisitSequenceModel(this VisitStepVisitSequence item)
         {
-            var visitStepModel = new VisitStepVisitSequenceModel();
-            To(item, ref visitStepModel);
-            return visitStepModel;
+            var sequenceModel = new VisitStepVisitSequenceModel();
+            To(item, ref sequenceModel);
+            return sequenceModel;
         }
         #endregion
         /// <summary>

@@ -9,7 +9,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Models.Medication
     public class SubjectDrugModel : Data.DBModel.SubjectDrug
     {
 
-        public bool IsSychotropic { get; set; }
+        public bool IsPsychotropic { get; set; }
         public String Name { get; set; }
     }
 }

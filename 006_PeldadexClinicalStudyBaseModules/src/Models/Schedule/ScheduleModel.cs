@@ -14,7 +14,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Models.Schedule
         public int AppUserId { get; set; }
         public int SubjectId { get; set; }
         public string Color { get; set; }
-        public string Descritpion { get; set; }
+        public string Description { get; set; }
         public DateTime StartDate { get; set; }
         public DateTime EndDate { get; set; }
 

@@ -123,7 +123,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
                     title = string.Format("Subject:{0} with {1} {2} \nVisit:{3}", appointment.SubjectId, appointment.AppUser.FirstName, appointment.AppUser.LastName, appointment.Visit.Name),
                     id = appointment.AppointmentId,
                     SubjectId = appointment.SubjectId,
-                    Descritpion = appointment.Description
+                    Description = appointment.Description
                 };
 
                 calendarEvents.Add(calendarEvt);
