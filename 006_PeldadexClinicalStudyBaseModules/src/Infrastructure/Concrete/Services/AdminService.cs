@@ -41,8 +41,8 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
         /// <summary>
         /// Create visit step sequence object
         /// </summary>  
-        /// <param name="sequece"></param>
-        public void CreateVisitStepSequence(ICollection<VisitStepVisitSequence> sequece)
+        /// <param name="sequence"></param>
+        public void CreateVisitStepSequence(ICollection<VisitStepVisitSequence> sequence)
         {
             throw new System.NotImplementedException();
         }
@@ -51,7 +51,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
         /// delete the step by id
         /// </summary>
         /// <param name="stepId"></param>
-        public void DeleteVisitSetepSequence(int stepId)
+        public void DeleteVisitStepSequence(int stepId)
         {
             throw new System.NotImplementedException();
         }
@@ -69,13 +69,13 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
         /// Edit visit step
         /// </summary>
         /// <param name="step"></param>
-        public void EditVisitSetep(VisitStep step)
+        public void EditVisitStep(VisitStep step)
         {
             throw new System.NotImplementedException();
         }
 
         /// <summary>
-        /// retrieve the collection that holds information for study custom steps such as lab orders or couselling
+        /// retrieve the collection that holds information for study custom steps such as lab orders or counselling
         /// </summary>
         /// <returns></returns>
         public ICollection<VisitStep> GetAllVisitSteps()
@@ -97,10 +97,10 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
         #region Scheduling
         /// <summary>
         /// Creates a replacement record for the appointment with the new time, the old appointment is marked as expired
-        ///  and and a new one is scheduled with the new time.  Since an appointment can be made on an expired appointment
+        ///  and a new one is scheduled with the new time.  Since an appointment can be made on an expired appointment
         /// the old version(s) will be tied to the new one.
-        /// once an appointment has been marked replación the override action must be executed
-        /// this behavoir should be explained to the user throug a verification/confirmation emssage box
+        /// once an appointment has been marked replaced the override action must be executed
+        /// this behaviour should be explained to the user through a verification/confirmation message box
         /// </summary>
         /// <param name="adminUser"></param>
         /// <param name="oldAppointment"></param>

@@ -169,13 +169,13 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
         {
             // The zone is looked up per call, so each appointment is shown in the time zone of its
             // own AppUserId, even when showForAll returns several users' appointments.
-            var cstZone = _userService.GetUserTimeZoneInfo(userId);
+            var siteZone = _userService.GetUserTimeZoneInfo(userId);
             // Stored times are treated as UTC whatever Kind they were read with; without this, a
             // Local or Unspecified kind could make ConvertTimeFromUtc throw or shift the value
             // twice.
-            var startTime = DateTime.SpecifyKind(universalTime, DateTimeKind.Utc);
-            var cstTime = TimeZoneInfo.ConvertTimeFromUtc(startTime, cstZone);
-            return cstTime;
+            var utcTime = DateTime.SpecifyKind(universalTime, DateTimeKind.Utc);
+            var localTime = TimeZoneInfo.ConvertTimeFromUtc(utcTime, siteZone);
+            return localTime;
         }
     }
 }

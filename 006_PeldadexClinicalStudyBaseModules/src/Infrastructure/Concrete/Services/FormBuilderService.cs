@@ -125,7 +125,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
         }
 
         /// <summary>
-        /// Delete existing fotm.
+        /// Delete existing form.
         /// </summary>
         /// <param name="formId"></param>
         public virtual void DeleteForm(int formId)
@@ -193,7 +193,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
         }
 
         /// <summary>
-        /// Return all formsi.e. Draft, Published and Archived
+        /// Return all forms i.e. Draft, Published and Archived
         /// from database.
         /// </summary>
         /// <param name="showAll">Get all forms or only those forms which are in publish state</param>
@@ -206,9 +206,9 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
             // unit of work is shared by every method of this service.
             UnitOfWork.LazyLoadingOn = !fullGraph;
             var result = (fullGraph) ?
-                (showAll ? UnitOfWork.Forms.Include("Questions").OrderBy(f => f.SortOrder) : UnitOfWork.Forms.Where(forms => forms.Status == 1).Include("Questions").OrderBy(f => f.SortOrder))
+                (showAll ? UnitOfWork.Forms.Include("Questions").OrderBy(f => f.SortOrder) : UnitOfWork.Forms.Where(forms => forms.Status == (int)Common.Enumeration.Status.Enabled).Include("Questions").OrderBy(f => f.SortOrder))
                 :
-                    (showAll ? UnitOfWork.Forms.OrderBy(f => f.SortOrder) : UnitOfWork.Forms.Where(forms => forms.Status == 1).OrderBy(f => f.SortOrder));
+                    (showAll ? UnitOfWork.Forms.OrderBy(f => f.SortOrder) : UnitOfWork.Forms.Where(forms => forms.Status == (int)Common.Enumeration.Status.Enabled).OrderBy(f => f.SortOrder));
             var formList = result.ToList();
             var model = formList.Select(form => form.ToFormModel()).ToList();
             UnitOfWork.LazyLoadingOn = true;
@@ -225,13 +225,13 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
         /// <returns></returns>
         public virtual ICollection<StudyFormModel> GetAllForms(FormType formType, bool showAll = false, bool fullGraph = false)
         {
-            // Filters by the form type's integer value and, unless showAll is set, only by Status
-            // 1, which is the published state according to the parameter comment.
+            // Filters by the form type's integer value and, unless showAll is set, only by the
+            // Enabled status, which is the published state according to the parameter comment.
             UnitOfWork.LazyLoadingOn = !fullGraph;
             var result = (fullGraph) ? 
-                (showAll ? UnitOfWork.Forms.Where(forms => forms.FormType == (int)formType).Include("Questions").OrderBy(f => f.SortOrder) : UnitOfWork.Forms.Where(forms => forms.Status == 1 && forms.FormType == (int)formType).Include("Questions").OrderBy(f => f.SortOrder))
+                (showAll ? UnitOfWork.Forms.Where(forms => forms.FormType == (int)formType).Include("Questions").OrderBy(f => f.SortOrder) : UnitOfWork.Forms.Where(forms => forms.Status == (int)Common.Enumeration.Status.Enabled && forms.FormType == (int)formType).Include("Questions").OrderBy(f => f.SortOrder))
                 :
-                    (showAll ? UnitOfWork.Forms.Where(forms => forms.FormType == (int)formType).OrderBy(f => f.SortOrder) : UnitOfWork.Forms.Where(forms => forms.Status == 1 && forms.FormType == (int)formType).OrderBy(f => f.SortOrder));
+                    (showAll ? UnitOfWork.Forms.Where(forms => forms.FormType == (int)formType).OrderBy(f => f.SortOrder) : UnitOfWork.Forms.Where(forms => forms.Status == (int)Common.Enumeration.Status.Enabled && forms.FormType == (int)formType).OrderBy(f => f.SortOrder));
             var formList = result.ToList();
             var model = formList.Select(form => form.ToFormModel()).ToList();
             UnitOfWork.LazyLoadingOn = true;
@@ -290,7 +290,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
         }
 
         /// <summary>
-        /// Gets all child questions for given questiobnId
+        /// Gets all child questions for given questionId
         /// </summary>
         /// <param name="parentQuestionId">Parent question identifier</param>
         /// <returns></returns>
@@ -317,8 +317,8 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
             var result = (fullGraph) ? UnitOfWork.Questions.Where(q => q.QuestionId == questionId).Include("Answers").OrderBy(q => q.SortOrder) : UnitOfWork.Questions.Where(q => q.QuestionId == questionId).OrderBy(q => q.SortOrder);
             // FirstOrDefault returns null for an unknown id, and that null is passed straight to
             // ToQuestionModel.
-            var q1 = result.FirstOrDefault();
-            var model = q1.ToQuestionModel();
+            var question = result.FirstOrDefault();
+            var model = question.ToQuestionModel();
             UnitOfWork.LazyLoadingOn = true;
             return model;
         }
@@ -336,16 +336,16 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
         }
 
         /// <summary>
-        /// Gets  all answers for given questiion.
+        /// Gets all answers for given question.
         /// </summary>
-        /// <param name="qustionId">Question identifier</param>
+        /// <param name="questionId">Question identifier</param>
         /// <returns></returns>
-        public virtual ICollection<AnswerModel> GetQuestionAnswers(int qustionId)
+        public virtual ICollection<AnswerModel> GetQuestionAnswers(int questionId)
         {
             // Lazy loading is off while the answers are materialised, so navigation properties
             // that were not loaded stay unloaded in the mapped models.
             UnitOfWork.LazyLoadingOn = false;
-            var answers = UnitOfWork.Answers.Where(a => a.QuestionId == qustionId).OrderBy(q => q.SortOrder);
+            var answers = UnitOfWork.Answers.Where(a => a.QuestionId == questionId).OrderBy(q => q.SortOrder);
             var answerModel = answers.ToList().ToAnswerModelList();
             UnitOfWork.LazyLoadingOn = true;
             return answerModel;

@@ -83,9 +83,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
 
         public virtual ICollection<StudyFormModel> GetVisitMappedForms(int visitId, StudyFormType formType)
         {
-            ICollection<StudyFormModel> forms = _appointmentService.GetFormsForVisit(visitId, formType);
-
-            return forms;
+            return _appointmentService.GetFormsForVisit(visitId, formType);
         }
 
         public ICollection<VisitModel> GetVisits()
@@ -113,12 +111,12 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
         public void UpdateVisitFormsOrder(int visitId, Dictionary<int, int> formsId)
         {
             var visForms = UnitOfWork.VisitForms.Where(vf => vf.VisitId == visitId);
-            foreach (var vis1 in visForms)
+            foreach (var mappedForm in visForms)
             {
-                // Selects the same row as vis1, so each mapped form gets its order written exactly
-                // once.
-                var visForm = UnitOfWork.VisitForms.Where(v => v.VisitId == visitId && v.FormId == vis1.FormId && vis1.FormId == v.FormId).Single();
-                visForm.SortOrder = formsId[vis1.FormId];
+                // Selects the same row as mappedForm, so each mapped form gets its order written
+                // exactly once.
+                var visForm = UnitOfWork.VisitForms.Where(v => v.VisitId == visitId && v.FormId == mappedForm.FormId).Single();
+                visForm.SortOrder = formsId[mappedForm.FormId];
             }
             UnitOfWork.Commit();
         }

@@ -119,9 +119,9 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
             UnitOfWork.Commit();
         }
 
-        public virtual void DeleteSubstance(int subjstanceId)
+        public virtual void DeleteSubstance(int substanceId)
         {
-            var substance = UnitOfWork.RecreationalDrugOrSubstances.Where(s => s.RecreationalDrugOrSubstanceId == subjstanceId).SingleOrDefault();
+            var substance = UnitOfWork.RecreationalDrugOrSubstances.Where(s => s.RecreationalDrugOrSubstanceId == substanceId).SingleOrDefault();
             UnitOfWork.RecreationalDrugOrSubstances.DeleteObject(substance);
             UnitOfWork.Commit();
         }
@@ -191,8 +191,8 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
 
         public virtual DrugClassModel GetDrugClass(int drugClassId)
         {
-            var drugClasses = UnitOfWork.DrugClasses.Where(dc => dc.DrugClassId == drugClassId).FirstOrDefault();
-            return drugClasses.ToDrugClassModel();
+            var drugClass = UnitOfWork.DrugClasses.Where(dc => dc.DrugClassId == drugClassId).FirstOrDefault();
+            return drugClass.ToDrugClassModel();
         }
 
         public ICollection<DrugClassModel> GetDrugClasses(int categoryId)
@@ -208,11 +208,11 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
         }
        
         public virtual
-         ICollection<DrugModel> GetDrugsByClass(int classId, ref int totalCoutn, int pageIndex = 0, int pageSize = 20)
+         ICollection<DrugModel> GetDrugsByClass(int classId, ref int totalCount, int pageIndex = 0, int pageSize = 20)
         {
             // The count is taken over the whole class before paging, so callers can work out how
             // many pages there are.
-            totalCoutn = UnitOfWork.Drugs.Where(dc => dc.DrugClassId == classId).Count();
+            totalCount = UnitOfWork.Drugs.Where(dc => dc.DrugClassId == classId).Count();
 
             // pageIndex is a page number from 0: pageIndex 2 with pageSize 20 returns rows 41 to 60.
             return UnitOfWork.Drugs.Where(dc => dc.DrugClassId == classId)
@@ -227,15 +227,15 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
         /// </summary>
         public ICollection<DrugModel> GetDrugsByClass(int classId)
         {
-            int totalCoutn = 0;
-            return GetDrugsByClass(classId, ref totalCoutn, 0, 200);
+            int totalCount = 0;
+            return GetDrugsByClass(classId, ref totalCount, 0, 200);
         }
         
         /// <summary>
         /// The join yields a subject once for each of its prescriptions of the drug, so the same
         /// subject can appear more than once.
         /// </summary>
-        public virtual ICollection<SubjectModel> GetSubjectsForDurg(int drugId)
+        public virtual ICollection<SubjectModel> GetSubjectsForDrug(int drugId)
         {
             var result = from subj in UnitOfWork.Subjects
                          join sd in UnitOfWork.SubjectDrugs on subj.SubjectId equals sd.SubjectId
@@ -246,10 +246,10 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
             return result.ToList().ToSubjectModelList();
         }
         
-        public virtual ICollection<RecreationalDrugOrSubstanceModel> GetSubjectSubstancesPerAppointment(int subjectId, int appointementId)
+        public virtual ICollection<RecreationalDrugOrSubstanceModel> GetSubjectSubstancesPerAppointment(int subjectId, int appointmentId)
         {
             // Narrows the subject's substances to those recorded at one appointment.
-            var substances = (from d in UnitOfWork.RecreationalDrugOrSubstances where d.SubjectId == subjectId && d.AppointementId == appointementId select d).ToList();
+            var substances = (from d in UnitOfWork.RecreationalDrugOrSubstances where d.SubjectId == subjectId && d.AppointementId == appointmentId select d).ToList();
             return substances.ToSubstanceModelList();
         }
 

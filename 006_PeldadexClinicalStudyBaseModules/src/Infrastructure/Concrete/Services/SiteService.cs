@@ -17,7 +17,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
     /// </summary>
     public class SiteService : ISiteService
     {
-        #region Private Fiels
+        #region Private Fields
 
         private readonly IUnitOfWork _unitOfWork;
 
@@ -36,7 +36,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
 
         #endregion
 
-        #region Public Propeties
+        #region Public Properties
 
         /// <summary>
         /// Virtual so a subclass can supply another unit of work in place of the one built in the
@@ -92,7 +92,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
             return UnitOfWork.Sites.ToList().ToSiteModelList();
         }
 
-        public virtual ICollection<AppUserModel> GetSiteUses(int siteId)
+        public virtual ICollection<AppUserModel> GetSiteUsers(int siteId)
         {
             var users = UnitOfWork.AppUsers.Where(u => u.SiteId == siteId).ToList();
             return users.Select(user => user.ToAppUserModel()).ToList();

@@ -154,7 +154,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
         public virtual AppointmentModel GetAppointment(int appointmentId)
         {
             AppointmentModel appointment = _appointmentService.GetAppointment(appointmentId);
-            appointment.Subject = (Subject)_subjectService.GetSubject(appointment.SubjectId);
+            appointment.Subject = _subjectService.GetSubject(appointment.SubjectId);
 
             var medications = _subjectService.GetSubjectDrugPerAppointment(appointmentId, true);
             // Adds to the collection returned by the first call rather than to a new list.
@@ -162,7 +162,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
                 medications.Add(medication);
 
             foreach (var medication in medications)
-                appointment.Subject.SubjectDrugs.Add((SubjectDrug)medication);
+                appointment.Subject.SubjectDrugs.Add(medication);
 
             return appointment;
         }
@@ -277,13 +277,13 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
         /// The join with Questions limits answers to questions belonging to formId, so an
         /// appointment form id paired with another form's id returns nothing.
         /// </summary>
-        public virtual ICollection<FormAnswerModel> GetFormAnswers(int formId, int appointementFormId)
+        public virtual ICollection<FormAnswerModel> GetFormAnswers(int formId, int appointmentFormId)
         {
             var answers = UnitOfWork.FormAnswers.Join(UnitOfWork.Questions,
                                                         fa => fa.QuestionId,
                                                         q => q.QuestionId,
                                                         (fa, q) => new { fa, q }).Where(h => h.q.FormId == formId
-                                                            && h.fa.AppointmentFormId == appointementFormId)
+                                                            && h.fa.AppointmentFormId == appointmentFormId)
                                                             .Select(h => h.fa).ToList();
             
             return answers.Select(fa => fa.ToFormAnswerModel()).ToList();
@@ -292,13 +292,13 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
         /// <summary>
         /// Same as the overload above, further limited to one question.
         /// </summary>
-        public virtual ICollection<FormAnswerModel> GetFormAnswers(int formId, int appointementFormId, int questionId)
+        public virtual ICollection<FormAnswerModel> GetFormAnswers(int formId, int appointmentFormId, int questionId)
         {
             var answers = UnitOfWork.FormAnswers.Join(UnitOfWork.Questions,
                                                         fa => fa.QuestionId,
                                                         q => q.QuestionId,
                                                         (fa, q) => new { fa, q }).Where(h => h.q.FormId == formId
-                                                            && h.fa.AppointmentFormId == appointementFormId && h.fa.QuestionId == questionId)
+                                                            && h.fa.AppointmentFormId == appointmentFormId && h.fa.QuestionId == questionId)
                                                             .Select(h => h.fa).ToList();
 
             return answers.Select(fa => fa.ToFormAnswerModel()).ToList();
@@ -318,14 +318,14 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
             return ret;
         }
 
-        public virtual ICollection<SubjectModel> GetSubjectsForDurg(int drugId)
+        public virtual ICollection<SubjectModel> GetSubjectsForDrug(int drugId)
         {
-            return _medService.GetSubjectsForDurg(drugId);
+            return _medService.GetSubjectsForDrug(drugId);
         }
 
-        public virtual ICollection<RecreationalDrugOrSubstanceModel> GetSubjectSubstancesPerAppointment(int subjectId, int appointementId)
+        public virtual ICollection<RecreationalDrugOrSubstanceModel> GetSubjectSubstancesPerAppointment(int subjectId, int appointmentId)
         {
-            return _subjectService.GetSubjectSubstancesPerAppointment(subjectId, appointementId);
+            return _subjectService.GetSubjectSubstancesPerAppointment(subjectId, appointmentId);
         }
 
         public virtual ICollection<RecreationalDrugOrSubstanceModel> GetSubstances(int subjectId)
@@ -367,8 +367,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
                                     QuestionId = int.Parse(questionId)
                                 };
 
-            var answer = frmAnswer;
-            var question = UnitOfWork.Questions.Where(q => q.QuestionId == answer.QuestionId).SingleOrDefault();
+            var question = UnitOfWork.Questions.Where(q => q.QuestionId == frmAnswer.QuestionId).SingleOrDefault();
             // When the question id matches no question, no answer is added, but the appointment
             // form created above is kept.
             if (question != null)
@@ -398,14 +397,14 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
                     // and "7" give two rows. Ids of 0 or below are skipped.
                     foreach (var ans in answers)
                     {
-                        int choosenAnswerId = int.Parse(ans);
+                        int chosenAnswerId = int.Parse(ans);
                         frmAnswer = new FormAnswer
                                         {
                                             AppointmentFormId = apptForm.AppointmentFormId,
                                             CreatedOn = DateTime.UtcNow,
                                             UpdatedOn = DateTime.UtcNow,
                                             QuestionId = int.Parse(questionId),
-                                            AnswerId = choosenAnswerId
+                                            AnswerId = chosenAnswerId
                                         };
                         if (frmAnswer.AnswerId > 0) UnitOfWork.FormAnswers.AddObject(frmAnswer);
                     }
@@ -420,9 +419,9 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
         /// Sets the status and stamps the update time in UTC with the user's name. An unknown id is
         /// ignored without error.
         /// </summary>
-        public virtual void SetAppointmentFormStatus(int appointementFormId, int status, AppUserModel appUser)
+        public virtual void SetAppointmentFormStatus(int appointmentFormId, int status, AppUserModel appUser)
         {
-            var apptForm = UnitOfWork.AppointmentForms.Where(af => af.AppointmentFormId == appointementFormId).SingleOrDefault();
+            var apptForm = UnitOfWork.AppointmentForms.Where(af => af.AppointmentFormId == appointmentFormId).SingleOrDefault();
             if (apptForm != null)
             {
                 apptForm.Status = status;

@@ -184,7 +184,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
             return appService.ConvertTimeToUTC(appUserId, sourceTime);
         }
 
-        public virtual AppointmentModel CreateApointment(int subjectId, AppointmentModel appointment)
+        public virtual AppointmentModel CreateAppointment(int subjectId, AppointmentModel appointment)
         {
             if (appointment == null)
                 throw new ArgumentNullException("appointment");
@@ -206,13 +206,13 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
             return appt.ToAppointmentModel();
         }
 
-        public void CreateApointmentWithSequence(int subjectId, ICollection<AppointmentModel> folowwingSequece)
+        public void CreateAppointmentWithSequence(int subjectId, ICollection<AppointmentModel> followingSequence)
         {
             // Every appointment in the sequence starts as not started, whatever status the
             // incoming model carries; only visit, times and staff member are copied, and the
             // site is the subject's.
             var siteId = UnitOfWork.Subjects.Where(s => s.SubjectId == subjectId).Select(s => s.SiteId).Single();
-            foreach (var app in folowwingSequece)
+            foreach (var app in followingSequence)
             {
                 var appointment = new Appointment()
                 {
@@ -281,14 +281,14 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
             UnitOfWork.Commit();
         }
 
-        public void ClearSubjectAvailableVisitMap(int subjetId)
+        public void ClearSubjectAvailableVisitMap(int subjectId)
         {
-            var vises = UnitOfWork.Visits.Where(v => v.Subjects.Any(s => s.SubjectId == subjetId)).ToList();
+            var visits = UnitOfWork.Visits.Where(v => v.Subjects.Any(s => s.SubjectId == subjectId)).ToList();
 
             // Only the subject's links to the visits go; the visits themselves are shared.
-            foreach (var v in vises)
+            foreach (var v in visits)
             {
-                v.Subjects.Remove(v.Subjects.First(s => s.SubjectId == subjetId));
+                v.Subjects.Remove(v.Subjects.First(s => s.SubjectId == subjectId));
             }
             UnitOfWork.Commit();
 
@@ -296,18 +296,18 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
 
         public ICollection<VisitStepVisitSequenceModel> GetVisitStepVisitsSequence(int stepId)
         {
-            var vsss = UnitOfWork.VisitStepVisitSequences.Where(vs => vs.VisitStepId == stepId).ToList();
+            var sequences = UnitOfWork.VisitStepVisitSequences.Where(vs => vs.VisitStepId == stepId).ToList();
 
-            return vsss.ToVisitStepModelList();
+            return sequences.ToVisitStepModelList();
         }
 
         public ICollection<int> GetVisitStepAvailableVisitsMap(int stepId)
         {
             // A visit is included only when it belongs to the step through an active link;
             // inactive links are skipped.
-            var vises = UnitOfWork.Visits.Where(v => v.VisitSteps.Any(s => s.VisitStepId == stepId && s.IsActive)).ToList();
+            var visits = UnitOfWork.Visits.Where(v => v.VisitSteps.Any(s => s.VisitStepId == stepId && s.IsActive)).ToList();
 
-            return vises.Select(v => v.VisitId).ToList();
+            return visits.Select(v => v.VisitId).ToList();
         }
 
         #endregion

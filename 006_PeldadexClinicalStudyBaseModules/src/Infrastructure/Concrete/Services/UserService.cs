@@ -132,19 +132,19 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
 
     public virtual AppUserModel FindUserByName(string userName)
     {
-      var appUserModel = UnitOfWork.AppUsers.Where(au => au.aspnet_Membership.aspnet_Users.UserName == userName).FirstOrDefault();
-      return appUserModel.ToAppUserModel();
+      var appUser = UnitOfWork.AppUsers.Where(au => au.aspnet_Membership.aspnet_Users.UserName == userName).FirstOrDefault();
+      return appUser.ToAppUserModel();
     }
 
     public virtual ICollection<AppUserModel> GetAllUsers()
     {
-      var userModel = UnitOfWork.AppUsers.Include("Site").Include("aspnet_Membership").
+      var users = UnitOfWork.AppUsers.Include("Site").Include("aspnet_Membership").
         OrderBy(au => au.SortOrder).
          ToList();
 
       // The query is materialized before mapping, so ToAppUserModel runs in memory rather than
       // being translated to SQL.
-      return userModel.Select(user => user.ToAppUserModel()).ToList();
+      return users.Select(user => user.ToAppUserModel()).ToList();
     } 
 
     public virtual ICollection<AppUserModel> GetSiteUsers(int siteId)
@@ -161,7 +161,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
       
       // UserName, Email and Password live in the membership tables, not on AppUser, so they are
       // filled in from there when those rows exist.
-      var appMembershipModel = UnitOfWork.AspNetMembership.Where(mem => mem.UserId == model.UserId).FirstOrDefault();
+      var membership = UnitOfWork.AspNetMembership.Where(mem => mem.UserId == model.UserId).FirstOrDefault();
       var appUser = UnitOfWork.AspNetUsers.Where(u => u.UserId == model.UserId).FirstOrDefault();  
 
       if(appUser != null)
@@ -169,10 +169,10 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
         model.UserName = appUser.UserName;
       }
 
-      if (appMembershipModel != null)
+      if (membership != null)
       {
-        model.Email = appMembershipModel.Email;
-        model.Password = appMembershipModel.Password;
+        model.Email = membership.Email;
+        model.Password = membership.Password;
       }
 
       return model;
@@ -184,7 +184,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
       if (stored == null) return null;
       var model = stored.ToAppUserModel();
 
-      var appMembershipModel = UnitOfWork.AspNetMembership.Where(mem => mem.UserId == model.UserId).FirstOrDefault();
+      var membership = UnitOfWork.AspNetMembership.Where(mem => mem.UserId == model.UserId).FirstOrDefault();
       var appUser = UnitOfWork.AspNetUsers.Where(u => u.UserId == model.UserId).FirstOrDefault();
 
       if (appUser != null)
@@ -192,10 +192,10 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
         model.UserName = appUser.UserName;
       }
 
-      if (appMembershipModel != null)
+      if (membership != null)
       {
-        model.Email = appMembershipModel.Email;
-        model.Password = appMembershipModel.Password;
+        model.Email = membership.Email;
+        model.Password = membership.Password;
       }
 
       return model;
@@ -248,7 +248,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
     /// </summary>
     public TimeZoneInfo GetUserTimeZoneInfo(int appUserId)
     {
-      TimeZoneInfo ti;
+      TimeZoneInfo timeZone;
       var siteService = new SiteService();
 
       lock (UserTimezones)
@@ -269,16 +269,16 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
           }
 
           // Throws if the site's TimeZoneId is not a time zone known to the machine.
-          ti = TimeZoneInfo.FindSystemTimeZoneById(site.TimeZoneId);
-          UserTimezones[appUserId] = ti;
+          timeZone = TimeZoneInfo.FindSystemTimeZoneById(site.TimeZoneId);
+          UserTimezones[appUserId] = timeZone;
         }
         else
         {
-          ti = UserTimezones[appUserId];
+          timeZone = UserTimezones[appUserId];
         }
       }
 
-      return ti;
+      return timeZone;
     }
   }
 }

@@ -8,13 +8,13 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Interfaces.Services
     {
         void CreateVisitStep(VisitStep step);
 
-        void CreateVisitStepSequence(ICollection<VisitStepVisitSequence> sequece);
+        void CreateVisitStepSequence(ICollection<VisitStepVisitSequence> sequence);
 
-        void DeleteVisitSetepSequence(int stepId);
+        void DeleteVisitStepSequence(int stepId);
 
         void DeleteVisitStep(int stepId);
 
-        void EditVisitSetep(VisitStep step);
+        void EditVisitStep(VisitStep step);
 
         ICollection<VisitStepVisitSequence> GetAllVisitStepVisitSequence(int stepId);
 

@@ -42,9 +42,9 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Interfaces.Services
         /// <summary>
         /// Gets the question answers.
         /// </summary>
-        /// <param name="qustionId">The qustion id.</param>
+        /// <param name="questionId">The question id.</param>
         /// <returns>Answers</returns>
-        ICollection<AnswerModel> GetQuestionAnswers(int qustionId);
+        ICollection<AnswerModel> GetQuestionAnswers(int questionId);
         #endregion GetAnswer
 
         #region GetForm

@@ -123,7 +123,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Interfaces.Services
         /// </summary>
         /// <param name="drugId">The drug id.</param>
         /// <returns>subjects</returns>
-        ICollection<SubjectModel> GetSubjectsForDurg(int drugId);
+        ICollection<SubjectModel> GetSubjectsForDrug(int drugId);
 
 
         /// <summary>
@@ -154,8 +154,8 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Interfaces.Services
         /// <summary>
         /// Deletes the substance.
         /// </summary>
-        /// <param name="subjstanceId">The subjstance id.</param>
-        void DeleteSubstance(int subjstanceId);
+        /// <param name="substanceId">The substance id.</param>
+        void DeleteSubstance(int substanceId);
 
         /// <summary>
         /// Adds the subject drug.
@@ -200,7 +200,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Interfaces.Services
 		 /// compile. ISubjectService declares the same signature with clearer parameter names, and
 		 /// IStudyService inherits this one through IMedicationService.
 		 /// </summary>
-		 ICollection<RecreationalDrugOrSubstanceModel> GetSubjectSubstancesPerAppointment(int sid, int appointementId);
+		 ICollection<RecreationalDrugOrSubstanceModel> GetSubjectSubstancesPerAppointment(int sid, int appointmentId);
 
         /// <summary>
         /// Renames the drug with the given id and returns nothing. It takes only the new name,

@@ -57,7 +57,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Interfaces.Services
         /// </summary>
         /// <param name="siteId">The site id.</param>
         /// <returns>app users</returns>
-        ICollection<AppUserModel> GetSiteUses(int siteId);
+        ICollection<AppUserModel> GetSiteUsers(int siteId);
 
         /// <summary>
         /// Updates the site.

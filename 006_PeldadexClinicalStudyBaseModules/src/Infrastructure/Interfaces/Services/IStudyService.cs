@@ -72,18 +72,18 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Interfaces.Services
         /// Gets the form answers.
         /// </summary>
         /// <param name="formId">The form id.</param>
-        /// <param name="appointementFormId">The appointment form Id</param>
+        /// <param name="appointmentFormId">The appointment form Id</param>
         /// <returns>FormAnswers</returns>
-        ICollection<FormAnswerModel> GetFormAnswers(int formId, int appointementFormId);
+        ICollection<FormAnswerModel> GetFormAnswers(int formId, int appointmentFormId);
 
         /// <summary>
         /// Gets the form answers.
         /// </summary>
         /// <param name="formId">The form id.</param>
-		/// <param name="appointementFormId">The appointment form Id</param>
+		/// <param name="appointmentFormId">The appointment form Id</param>
         /// <param name="questionId">The question id.</param>
         /// <returns>FormAnswers</returns>
-        ICollection<FormAnswerModel> GetFormAnswers(int formId, int appointementFormId, int questionId);
+        ICollection<FormAnswerModel> GetFormAnswers(int formId, int appointmentFormId, int questionId);
 
         /// <summary>
         /// Deletes the answers.
@@ -118,7 +118,7 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Interfaces.Services
         /// <param name="appUserId">The app user id.</param>
         /// <param name="showForAll">if set to <c>true</c> [show for all].</param>
         /// <returns>
-        /// Apointments
+        /// Appointments
         /// </returns>
         ICollection<AppointmentModel> FindAppointmentsForDates(
             DateTime from, DateTime to, int siteId, int appUserId, bool showForAll=false);
@@ -126,11 +126,11 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Interfaces.Services
         /// <summary>
         /// Sets the appointment form status.
         /// </summary>
-        /// <param name="appointementFormId">The appointement form id.</param>
+        /// <param name="appointmentFormId">The appointment form id.</param>
         /// <param name="status">The status.</param>
         /// <param name="appUser">The app user.</param>
         void SetAppointmentFormStatus(
-            int appointementFormId, int status, AppUserModel appUser
+            int appointmentFormId, int status, AppUserModel appUser
         );
 
         /// <summary>
@@ -311,15 +311,15 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Interfaces.Services
         /// Creates the apointment with sequence.
         /// </summary>
         /// <param name="subjectId">The subject id.</param>
-        /// <param name="folowwingSequece">The folowwing sequece.</param>
-        void CreateApointmentWithSequence(int subjectId, ICollection<AppointmentModel> folowwingSequece);
+        /// <param name="followingSequence">The following sequence.</param>
+        void CreateAppointmentWithSequence(int subjectId, ICollection<AppointmentModel> followingSequence);
         
         /// <summary>
         /// Creates the apointment.
         /// </summary>
         /// <param name="subjectId">The subject id.</param>
         /// <param name="appointment">The appointment.</param>
-        AppointmentModel CreateApointment(int subjectId, AppointmentModel appointment);
+        AppointmentModel CreateAppointment(int subjectId, AppointmentModel appointment);
 
         /// <summary>
         /// Updates the subject.

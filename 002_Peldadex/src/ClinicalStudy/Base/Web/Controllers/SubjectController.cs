@@ -171,7 +171,7 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
                 }
 
                 // Create first appointment
-                _service.CreateApointment(nsubject.SubjectId, firstAppt);
+                _service.CreateAppointment(nsubject.SubjectId, firstAppt);
 
                 // Apply all active forms at firstvisit
                  var visitStepId_1 = 1;  // assume visit step id is 1
@@ -191,7 +191,7 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
               
                 if (mlAppts.Count() > 0)
                 {
-                    _service.CreateApointmentWithSequence(nsubject.SubjectId, mlAppts);
+                    _service.CreateAppointmentWithSequence(nsubject.SubjectId, mlAppts);
                 }
 
                 return RedirectToAction("Summary", new { sid = nsubject.SubjectId });  // Cannot support Post redirect
