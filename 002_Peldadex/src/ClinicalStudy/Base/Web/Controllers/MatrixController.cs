@@ -128,7 +128,7 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult SubmitSortOrderUpdate(FormCollection form)
         {
-            var visitId = int.Parse((form["VisitId"]));
+            var visitId = int.Parse(form["VisitId"]);
             var formIdUpdates = new Dictionary<int, int>();
             foreach (var key in form.AllKeys)
             {

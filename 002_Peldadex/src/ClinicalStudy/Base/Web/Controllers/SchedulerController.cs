@@ -85,8 +85,7 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
         public void UpdateAppointment(int apointmentId, string title, string startTime, string endTime)
         {
             var start = GetDateTimeFromString(startTime);
-            var end = start.AddHours(2);
-            end = GetDateTimeFromString(endTime);
+            var end = GetDateTimeFromString(endTime);
 
             _service.UpdateAppointment(apointmentId, title, start, end);
         }

@@ -46,24 +46,24 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
         {
             var mdl = _service.GetAppointment(apid);
             Dictionary<string, ICollection<StudyFormModel>> reqFormsDic = new Dictionary<string, ICollection<StudyFormModel>>();
-            Dictionary<string, ICollection<StudyFormModel>> inprogresDic = new Dictionary<string, ICollection<StudyFormModel>>();
+            Dictionary<string, ICollection<StudyFormModel>> inProgressDic = new Dictionary<string, ICollection<StudyFormModel>>();
             Dictionary<string, ICollection<StudyFormModel>> completedDic = new Dictionary<string, ICollection<StudyFormModel>>();
 
             var visitName = mdl.Visit.Name;
 
             //There are three kinds of forms; Required, Completed and InProgress
             var inProgress = _service.GetAppointmentForms(mdl.AppointmentId, (int)StudyStatus.InProgress);
-            inprogresDic.Add(visitName, inProgress);
+            inProgressDic.Add(visitName, inProgress);
 
-            var comleted = _service.GetAppointmentForms(mdl.AppointmentId, (int)StudyStatus.Completed);
-            completedDic.Add(visitName, comleted);
+            var completed = _service.GetAppointmentForms(mdl.AppointmentId, (int)StudyStatus.Completed);
+            completedDic.Add(visitName, completed);
 
             var req = _service.GetAppointmentForms(mdl.AppointmentId);
             var reqFrms = new Collection<StudyFormModel>();
             foreach (var reqFrm in req)
             {
                 if (inProgress.Where(f => f.FormId == reqFrm.FormId).SingleOrDefault() == null &&
-                    comleted.Where(f => f.FormId == reqFrm.FormId).SingleOrDefault() == null)
+                    completed.Where(f => f.FormId == reqFrm.FormId).SingleOrDefault() == null)
                 {
                     reqFrms.Add(reqFrm);
                 }
@@ -71,10 +71,10 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
             reqFormsDic.Add(visitName, reqFrms);
 
             ViewBag.ReqFormsDictionary = reqFormsDic;
-            ViewBag.InProgressFormsDictionary = inprogresDic;
+            ViewBag.InProgressFormsDictionary = inProgressDic;
             ViewBag.CompletedFormsDictionary = completedDic;
             ViewBag.AllSubstances = _service.GetSubjectSubstancesPerAppointment(sid, mdl.AppointmentId);
-            ViewBag.VistName = visitName;
+            ViewBag.VisitName = visitName;
             ViewBag.AppointmentId = apid;
             ViewBag.SubjectId = sid;
             ViewBag.IsFirstVisit = (_service.GetFirstVisit().Name == visitName);
@@ -107,22 +107,22 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
         [ValidateAntiForgeryToken]
         public JsonResult GetPrescriptionDrugClass(int categoryId)
         {
-            var drugClss = _service.GetDrugClasses(categoryId);
+            var drugClasses = _service.GetDrugClasses(categoryId);
 
-            var classItms = new Collection<DrugClassModel>();
+            var classItems = new Collection<DrugClassModel>();
 
-            foreach (DrugClassModel c in drugClss)
+            foreach (DrugClassModel c in drugClasses)
             {
-                DrugClassModel classItm = new DrugClassModel
+                DrugClassModel classItem = new DrugClassModel
                 {
                     Name = c.Name,
                     DrugCategoryId = c.DrugCategoryId,
                     DrugClassId = c.DrugClassId
                 };
-                classItms.Add(classItm);
+                classItems.Add(classItem);
             }
 
-            return Json(classItms);
+            return Json(classItems);
 
         }
 
@@ -240,9 +240,9 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
         public JsonResult AddSubjectNonSychotropicDrug(int subjectId, int appointmentId,int classId, string drugNameId,int dose, string doseUnit,
             DateTime startDate, DateTime? endDate, bool isBeforeStudy, string comments, int frequencyId)
         {
-            var drugId = _service.FindDrugByName(drugNameId);
+            var drug = _service.FindDrugByName(drugNameId);
             int id = 0;
-            if (drugId == null)
+            if (drug == null)
             {
                 DrugModel newDrug = new DrugModel()
                 {
@@ -257,7 +257,7 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
             }
             else
             {
-                id = drugId.DrugId;
+                id = drug.DrugId;
             }
 
             var subDrugModel = new SubjectDrugModel()
@@ -350,13 +350,13 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
         ICollection<AppointmentModel> MyAppointmentsSearch(DateTime from, DateTime to, bool? showForAll)
         {
             var userModel = _service.GetAppUserByName(User.Identity.Name);
-            bool isShowFoAllSubjects = showForAll == true;
+            bool isShowForAllSubjects = showForAll == true;
             // reset the time so that time selection is pointless: the window ends eight hours after
             // the current time of day, counted from the chosen day (past midnight, on the next day)
             DateTime toDate = new DateTime(to.Year, to.Month, to.Day, DateTime.Now.Hour, DateTime.Now.Minute, 0).AddHours(8);
 
             // The bounds are the site's wall-clock times; the service converts them to UTC.
-            var model = _service.FindAppointmentsForDates(from, toDate, userModel.SiteId, userModel.AppUserId, isShowFoAllSubjects);
+            var model = _service.FindAppointmentsForDates(from, toDate, userModel.SiteId, userModel.AppUserId, isShowForAllSubjects);
             
             foreach (var mdl in model)
             {

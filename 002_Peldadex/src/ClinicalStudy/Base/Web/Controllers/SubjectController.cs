@@ -92,8 +92,7 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
                 Gender = s.Gender
             }).ToList();
 
-            var jsonResult = Json(result);
-            return jsonResult;
+            return Json(result);
         }
 
         [Authorize(Roles = "Admin,AppUser")]
@@ -128,10 +127,10 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
                 subject.YearBorn = DateTime.Parse(subject.DateOfBirth).Year;
                 subject.Status = StudyStatus.Enrolled.ToStatusInt();
 
-                var nsubject = _service.CreateSubject(subject);
+                var newSubject = _service.CreateSubject(subject);
                 var site = _service.GetSite(curAppUser.SiteId);
-                nsubject.NIMHID = string.Format("{0}-{1}", site.Code, nsubject.SubjectId);
-                _service.UpdateSubject(nsubject);
+                newSubject.NIMHID = string.Format("{0}-{1}", site.Code, newSubject.SubjectId);
+                _service.UpdateSubject(newSubject);
 
                 // store alternative id
                 if (altId != null)
@@ -147,7 +146,7 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
                             Comment = altIdComment[i - 1],
                             CreatedOn = DateTime.UtcNow,
                             Description = altIdDescription[i - 1],
-                            SubjectId = nsubject.SubjectId
+                            SubjectId = newSubject.SubjectId
                         };
                         _service.AddAlternativeNumber(altIdItem);
                     }
@@ -171,17 +170,17 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
                 }
 
                 // Create first appointment
-                _service.CreateAppointment(nsubject.SubjectId, firstAppt);
+                _service.CreateAppointment(newSubject.SubjectId, firstAppt);
 
                 // Apply all active forms at firstvisit
-                 var visitStepId_1 = 1;  // assume visit step id is 1
-                var availableVisitsMapping = _service.GetVisitStepAvailableVisitsMap(visitStepId_1);
-                _service.MapAvailableSubjectVisits(nsubject.SubjectId, availableVisitsMapping);
+                var visitStepId = 1;  // assume visit step id is 1
+                var availableVisitsMapping = _service.GetVisitStepAvailableVisitsMap(visitStepId);
+                _service.MapAvailableSubjectVisits(newSubject.SubjectId, availableVisitsMapping);
 
                 // map other appointment according to visit sequence
-                var visitSequence = _service.GetVisitStepVisitsSequence((int)visitStepId_1);
+                var visitSequence = _service.GetVisitStepVisitsSequence(visitStepId);
                 // add more visit to second appt if available
-                var mlAppts = visitSequence.Select(seq => new AppointmentModel
+                var sequenceAppts = visitSequence.Select(seq => new AppointmentModel
                     {
                         VisitId = seq.VisitId,
                         StartTime = firstAppt.StartTime.AddDays(seq.DaysFromBase),
@@ -189,12 +188,12 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
                         AppUserId = curAppUser.AppUserId
                     }).ToList();    
               
-                if (mlAppts.Count() > 0)
+                if (sequenceAppts.Count() > 0)
                 {
-                    _service.CreateAppointmentWithSequence(nsubject.SubjectId, mlAppts);
+                    _service.CreateAppointmentWithSequence(newSubject.SubjectId, sequenceAppts);
                 }
 
-                return RedirectToAction("Summary", new { sid = nsubject.SubjectId });  // Cannot support Post redirect
+                return RedirectToAction("Summary", new { sid = newSubject.SubjectId });  // Cannot support Post redirect
             }
             catch (Exception e)
             {
@@ -233,42 +232,42 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
             if (subject.SiteId != appUser.SiteId && !Roles.IsUserInRole(User.Identity.Name, "Admin"))
                 return HttpNotFound();
 
-            var appFomrs = new Dictionary<string, ICollection<StudyFormModel>>();
-            var inprogressFomrs = new Dictionary<string, ICollection<StudyFormModel>>();
-            var completedFomrs = new Dictionary<string, ICollection<StudyFormModel>>();
-            var subAppSust = new Dictionary<string, ICollection<RecreationalDrugOrSubstanceModel>>();
+            var reqFormsDic = new Dictionary<string, ICollection<StudyFormModel>>();
+            var inProgressDic = new Dictionary<string, ICollection<StudyFormModel>>();
+            var completedDic = new Dictionary<string, ICollection<StudyFormModel>>();
+            var substancesDic = new Dictionary<string, ICollection<RecreationalDrugOrSubstanceModel>>();
 
             foreach (var appt in subject.Appointments)
             {
-                var reqedForms = _service.GetAppointmentForms(appt.AppointmentId);
-                if (!appFomrs.Keys.Contains(appt.Visit.Name))
+                var reqForms = _service.GetAppointmentForms(appt.AppointmentId);
+                if (!reqFormsDic.Keys.Contains(appt.Visit.Name))
                 {
-                    appFomrs.Add(appt.Visit.Name, reqedForms);
+                    reqFormsDic.Add(appt.Visit.Name, reqForms);
                 }
 
-                var inprogressForms = _service.GetAppointmentForms(appt.AppointmentId, 14);
-                if (!inprogressFomrs.Keys.Contains(appt.Visit.Name))
+                var inprogressForms = _service.GetAppointmentForms(appt.AppointmentId, (int)StudyStatus.InProgress);
+                if (!inProgressDic.Keys.Contains(appt.Visit.Name))
                 {
-                    inprogressFomrs.Add(appt.Visit.Name, inprogressForms);
+                    inProgressDic.Add(appt.Visit.Name, inprogressForms);
                 }
 
-                var completedForms = _service.GetAppointmentForms(appt.AppointmentId, 6);
-                if (!completedFomrs.Keys.Contains(appt.Visit.Name))
+                var completedForms = _service.GetAppointmentForms(appt.AppointmentId, (int)StudyStatus.Completed);
+                if (!completedDic.Keys.Contains(appt.Visit.Name))
                 {
-                    completedFomrs.Add(appt.Visit.Name, completedForms);
+                    completedDic.Add(appt.Visit.Name, completedForms);
                 }
 
-                var susAsedInAppt = _service.GetSubjectSubstancesPerAppointment(sid, appt.AppointmentId);
-                if (!subAppSust.Keys.Contains(appt.Visit.Name))
+                var substancesUsedInAppt = _service.GetSubjectSubstancesPerAppointment(sid, appt.AppointmentId);
+                if (!substancesDic.Keys.Contains(appt.Visit.Name))
                 {
-                    subAppSust.Add(appt.Visit.Name, susAsedInAppt);
+                    substancesDic.Add(appt.Visit.Name, substancesUsedInAppt);
                 }
             }
 
-            ViewBag.ReqFormsDictionary = appFomrs;
-            ViewBag.InProgressFormsDictionary = inprogressFomrs;
-            ViewBag.CompletedFormsDictionary = completedFomrs;
-            ViewBag.AllSubstances = subAppSust;
+            ViewBag.ReqFormsDictionary = reqFormsDic;
+            ViewBag.InProgressFormsDictionary = inProgressDic;
+            ViewBag.CompletedFormsDictionary = completedDic;
+            ViewBag.AllSubstances = substancesDic;
             ViewBag.MinNumOfDays = 7;
             ViewBag.CanSubmitForm = true;
             ViewBag.SubjectId = sid;

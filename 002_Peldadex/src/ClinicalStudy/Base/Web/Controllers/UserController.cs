@@ -20,7 +20,7 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
         /// <summary>
         /// The site filter of the list, kept in the user's own session between requests.
         /// </summary>
-        private int? _siteFilter
+        private int? SiteFilter
         {
             get { return (int?)Session["UserSiteFilter"]; }
             set { Session["UserSiteFilter"] = value; }
@@ -126,14 +126,14 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
         public ActionResult Index(int? siteId)
         {
             if (siteId.HasValue && siteId.Value > 0)
-                _siteFilter = siteId;
+                SiteFilter = siteId;
             else if (siteId.HasValue && siteId.Value < 0)
-                _siteFilter = null;
+                SiteFilter = null;
 
-            var userModels = _siteFilter == null ? _service.GetAllUsers() : _service.GetSiteUsers(_siteFilter.Value);
+            var userModels = SiteFilter == null ? _service.GetAllUsers() : _service.GetSiteUsers(SiteFilter.Value);
 
             ViewBag.FilterOn = false;
-            if (_siteFilter != null)
+            if (SiteFilter != null)
             {
                 ViewBag.FilterOn = true;
             }
