@@ -142,8 +142,8 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
                     // partway leaves the earlier deletions saved.
                     DeleteQuestion(questionId);
                 }
+                UnitOfWork.Forms.DeleteObject(form);
             }
-            if (form != null) UnitOfWork.Forms.DeleteObject(form);
             UnitOfWork.Commit();
         }
 
@@ -164,8 +164,8 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
                     // question, form all the way down.
                     DeleteAnswer(answerId);
                 }
+                UnitOfWork.Questions.DeleteObject(question);
             }
-            if (question != null) UnitOfWork.Questions.DeleteObject(question);
             UnitOfWork.Commit();
         }
 
@@ -248,13 +248,9 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
         {
             UnitOfWork.LazyLoadingOn = !fullGraph;
             var result = (fullGraph) ? UnitOfWork.Forms.Where(form => form.FormId == formId).Include("Questions").FirstOrDefault() : UnitOfWork.Forms.Where(form => form.FormId == formId).FirstOrDefault();
-            // When no form matches, this returns an empty model, with lazy loading back on as well.
-            if (result == null)
-            {
-                UnitOfWork.LazyLoadingOn = true;
-                return new StudyFormModel();
-            }
             UnitOfWork.LazyLoadingOn = true;
+            // When no form matches, this returns an empty model.
+            if (result == null) return new StudyFormModel();
             return result.ToFormModel();
         }
 

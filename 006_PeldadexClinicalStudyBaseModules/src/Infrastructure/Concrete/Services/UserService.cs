@@ -85,9 +85,9 @@ namespace Peldadex.ClinicalStudy.Base.Modules.Infrastructure.Concrete.Services
         if (appMembership != null) UnitOfWork.AspNetMembership.DeleteObject(appMembership);
 
         if (aspNetUsers != null) UnitOfWork.AspNetUsers.DeleteObject(aspNetUsers);
+        UnitOfWork.AppUsers.DeleteObject(user);
       }
 
-      if (user != null) UnitOfWork.AppUsers.DeleteObject(user);
       UnitOfWork.Commit();
     }
 
