@@ -66,7 +66,7 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
             if (subjectId != null)
             {
                 var tempSubject = _service.GetSubject((int) subjectId);
-                if (tempSubject != null && (tempSubject.SiteId == appUser.SiteId || Roles.IsUserInRole(User.Identity.Name, "Admin")))
+                if (tempSubject != null && CanSee(tempSubject, appUser))
                 {
                     if (tempSubject.SubjectId > 0)
                         checkedSubjects.Add(tempSubject);
@@ -227,9 +227,7 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
         public ActionResult Summary(int sid)
         {
             var subject = _service.GetSubject(sid);
-            // As in FindSubject, only an admin sees the subjects of another site.
-            var appUser = _service.GetAppUserByLoginName(User.Identity.Name);
-            if (subject.SiteId != appUser.SiteId && !Roles.IsUserInRole(User.Identity.Name, "Admin"))
+            if (!CanSee(subject, _service.GetAppUserByLoginName(User.Identity.Name)))
                 return HttpNotFound();
 
             var reqFormsDic = new Dictionary<string, ICollection<StudyFormModel>>();
@@ -292,6 +290,14 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
             }
         }
         #region aux
+
+        /// <summary>
+        /// Only an admin sees the subjects of another site.
+        /// </summary>
+        private bool CanSee(SubjectModel subject, AppUserModel appUser)
+        {
+            return subject.SiteId == appUser.SiteId || Roles.IsUserInRole(User.Identity.Name, "Admin");
+        }
         private DateTime GetMinTimeForAppointment(AppUserModel currentUser)
         {
             // round time to the hour

@@ -30,7 +30,6 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
             _service = service;
         }
 
-        public IFormsAuthenticationService FormsService { get; set; }
         public IMembershipService MembershipService { get; set; }
 
         public ActionResult Create()
@@ -142,10 +141,6 @@ namespace Peldadex.ClinicalStudy.Base.Web.Controllers
 
         protected override void Initialize(System.Web.Routing.RequestContext requestContext)
         {
-            if (FormsService == null)
-            {
-                FormsService = new FormsAuthenticationService();
-            }
             if (MembershipService == null)
             {
                 MembershipService = new AccountMembershipService();
